@@ -1,0 +1,9 @@
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+
+namespace RenlaVia.Api.Controllers;
+
+public abstract class BaseController : ControllerBase, IDisposable
+{
+    public abstract void Dispose();
+}

@@ -1,0 +1,6 @@
+namespace RenlaVia.Api.Dtos;
+
+public class UndoTreatRequest
+{
+    public string? User { get; set; } = default!;
+}

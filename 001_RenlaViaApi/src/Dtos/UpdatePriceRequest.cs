@@ -1,0 +1,6 @@
+namespace RenlaVia.Api.Dtos;
+
+public class UpdatePriceRequest
+{
+    public decimal Price { get; set; } = default!;
+}

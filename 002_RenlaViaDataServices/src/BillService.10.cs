@@ -1,0 +1,4 @@
+namespace RenlaVia.Data.Services;
+public partial class BillService
+{
+}

@@ -1,0 +1,102 @@
+using System.Diagnostics;
+using System.IO.Pipes;
+using System.Text;
+using RenlaVia.External.Shared;
+using RenlaVia.Shared.Services;
+
+namespace RenlaVia.Data.Services;
+
+public static class PrintServiceClient
+{
+    private static NamedPipeClientStream _client;
+    private static bool _isServerStarted;
+
+    public static bool TestPrint { get; set; }
+    
+    public static async Task<string> PrintAsync(int tableID, string billNr, string companyCode, string designCode, bool repeat)
+    {
+        EnsureServerIsRunning();
+        await EnsureClientIsConnected();
+
+        var startTime = DateTime.Now;
+        while (_client == null || !_isServerStarted)
+        {
+            if (DateTime.Now - startTime > TimeSpan.FromSeconds(5))
+                throw new InvalidOperationException($"Yazdırma uygulaması başlatılamadı!");
+            await Task.Delay(100);
+        }
+        
+        var info = new PrintInfo
+        {
+            TableID = tableID,
+            BillNr = billNr,
+            CompanyCode = companyCode,
+            DesignCode = designCode,
+            ConnectionString = Settings.Instance.DbSettings.ConnectionString,
+            Repeat = repeat,
+            Test = TestPrint
+        };
+        var data = info.Serialize();
+
+        var buffer = Encoding.UTF8.GetBytes(data);
+        await _client.WriteAsync(buffer);
+        await _client.FlushAsync();
+
+        buffer = new byte[512];
+        // The reply is taken from one read of up to 512 bytes; bytes beyond that are not read
+        // here.
+        var n = await _client.ReadAsync(buffer);
+        return Encoding.UTF8.GetString(buffer, 0, n);
+    }
+
+    private static void EnsureServerIsRunning()
+    {
+        // Once set, the flag skips the process check on later calls.
+        if (_isServerStarted) return;
+
+        // Matched by process name without ".exe"; a running helper counts as started, so none is
+        // launched.
+        var instances = Process.GetProcessesByName("RenlaVia.Print");
+        if (instances.Length > 0)
+        {
+            _isServerStarted = true;
+            return;
+        }
+
+        var startInfo = new ProcessStartInfo
+        {
+            FileName = "RenlaVia.Print.exe",
+            UseShellExecute = false,
+            CreateNoWindow = TestPrint == false
+        };
+
+        try
+        {
+            Process.Start(startInfo);
+            _isServerStarted = true;
+            Logger.Write("Yazdırma uygulaması yüklendi.");
+        }
+        catch (Exception ex)
+        {
+            Logger.WriteException(ex);
+            throw;
+        }
+    }
+
+    private static async Task EnsureClientIsConnected()
+    {
+        // A connected pipe is kept across calls; a disconnected one is disposed and replaced.
+        if (_client != null && _client.IsConnected) return;
+
+        _client?.Dispose();
+        _client = new NamedPipeClientStream(
+            ".",
+            "minetra-printing-pipe",
+            PipeDirection.InOut,
+            PipeOptions.Asynchronous
+        );
+        
+        // With no timeout given, this waits until the helper's pipe server accepts the connection.
+        await _client.ConnectAsync();
+    }
+}

@@ -1,0 +1,113 @@
+using RenlaVia.External.Shared;
+using MineTra;
+using System;
+using System.IO.Pipes;
+using System.Text;
+using System.Threading.Tasks;
+using System.Data.SqlClient;
+
+namespace RenlaVia.Print
+{
+    internal class Program
+    {
+        private static async Task Main()
+        {
+            byte maxNumberOfServerInstances = 1; //Make changes carefully!
+            int test = 0; //1->Test 0->Normal
+            bool printTest = false;
+
+            if (test == 1)
+            {
+                TestPrint();
+                Console.WriteLine("Çıkış için Enter tuşuna basın...");
+                Console.ReadLine();
+            }
+            else
+            {
+                using (var server = new NamedPipeServerStream("minetra-printing-pipe", PipeDirection.InOut, maxNumberOfServerInstances, PipeTransmissionMode.Byte, PipeOptions.Asynchronous))
+                {
+                    try
+                    {
+                        Log("Bağlantı bekleniyor...");
+                        await server.WaitForConnectionAsync();
+                        Log("Bağlantı yapıldı.");
+
+                        while (server.IsConnected)
+                        {
+                            byte[] buffer = new byte[512];
+                            int bytesRead = await server.ReadAsync(buffer, 0, buffer.Length);
+                            string receivedJson = Encoding.UTF8.GetString(buffer, 0, bytesRead);
+
+                            if (!string.IsNullOrWhiteSpace(receivedJson))
+                            {
+                                PrintInfo printInfo = PrintInfo.Deserialize(receivedJson);
+                                printTest = printInfo.Test;
+                                string result = Print(printInfo);
+
+                                buffer = Encoding.UTF8.GetBytes(result);
+                                await server.WriteAsync(buffer, 0, buffer.Length);
+                                await server.FlushAsync();
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Log($"Kritik hata: {ex.Message}");
+                    }
+                }
+            }
+        }
+        private static void TestPrint()
+        {
+            Log("TEST MOD BAŞLANGIÇ");
+            Print(new PrintInfo()
+            {
+                TableID = 5,
+                BillNr = "14713",
+                DesignCode = "ORDER",
+                ConnectionString = "Server=203.0.113.10,1453;Database=RESTAURANT;User Id=sa;Password=<PASSWORD>;TrustServerCertificate=True;",
+                Repeat = false,
+                Test = true,
+                CompanyCode = "TESTCO"
+            });
+            Log("TEST MOD BİTİŞ");
+        }
+        private static void Log(string message)
+        {
+            Console.WriteLine(message);
+        }
+        private static string Print(PrintInfo printInfo)
+        {
+            YKUtilss.TestPrint = printInfo.Test;
+            var connection = new SqlConnection(printInfo.ConnectionString);
+            var cmd = new SqlCommand { Connection = connection };
+            connection.Open();
+            try
+            {
+                switch (printInfo.DesignCode)
+                {
+                    case "BILL":
+                        YKUtilss.HizliMenuOnizleme(string.Format("{0}|{1}#admin", printInfo.TableID, printInfo.BillNr), "IDRestaurantYazdir", true, cmd, "admin", printInfo.CompanyCode);
+                        break;
+                    case "ORDER":
+                        YKUtilss.HizliMenuOnizleme(string.Format("{0}|{1}#admin", printInfo.TableID, printInfo.BillNr), "IDRestaurantYazdirMutfak", true, cmd, "admin", printInfo.CompanyCode);
+                        break;
+                    default:
+                        throw new ArgumentException($"Geçersiz tasarım: {printInfo.DesignCode}");
+                }
+                Log($"Yazdırıldı: {printInfo.DesignCode}");
+                return "OK";
+            }
+            catch (Exception ex)
+            {
+                Log($"Yazdırma hatası: {ex.Message}");
+                return ex.Message;
+            }
+            finally
+            {
+                connection.Close();
+                Log("Tamamlandı.");
+            }
+        }
+    }
+}
