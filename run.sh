@@ -17,9 +17,16 @@ install_missing() {
   fi
 }
 
+# The stand-ins the tests and the server need: the SQL Server stand-in's PostgreSQL, the printers' CUPS.
+start_stand_ins() {
+  if [ -f stubs/db/start.sh ]; then bash stubs/db/start.sh; fi
+  if [ -f stubs/printers/start.sh ]; then bash stubs/printers/start.sh; fi
+}
+
 case "${1:-}" in
   test)
     install_missing
+    start_stand_ins
     dotnet build RenlaVia.sln -c Release -nologo -v q
     results=$(mktemp -d)
     set +e
