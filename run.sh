@@ -43,6 +43,7 @@ PY
     ;;
   server)
     install_missing
+    start_stand_ins
     dotnet build 005_RenlaViaWin/RenlaVia.Win.csproj -c Release -nologo -v q
     exe=005_RenlaViaWin/bin/Release/net48/RenlaVia.Win.exe
     if [ -n "${DISPLAY:-}" ]; then exec mono "$exe"; else exec xvfb-run -a mono "$exe"; fi
