@@ -33,7 +33,7 @@ namespace MineTra.ExtensionMethods
         /// holding only the given code, so callers can tell a failure from a record that does not
         /// exist yet.
         /// </summary>
-        public static DbStatusRecord GetDbStatus(this System.Data.SqlClient.SqlConnection connection,string code)
+        public static DbStatusRecord GetDbStatus(this Microsoft.Data.SqlClient.SqlConnection connection,string code)
         {
            
             try {

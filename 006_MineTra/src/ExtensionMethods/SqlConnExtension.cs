@@ -22,14 +22,14 @@ namespace MineTra.ExtensionMethods
         /// Reads every row into memory before returning. The IQueryable is over a list, so later
         /// query operators run in memory and not on the server.
         /// </summary>
-        public static IQueryable<T> Select<T>(this System.Data.SqlClient.SqlConnection connection, string select) where T : class, new()
+        public static IQueryable<T> Select<T>(this Microsoft.Data.SqlClient.SqlConnection connection, string select) where T : class, new()
         {
             if (connection == null)
                 throw new ArgumentNullException("connection");
             if (string.IsNullOrWhiteSpace(select))
                 throw new ArgumentException("select");
 
-            using (var cmd = new System.Data.SqlClient.SqlCommand(select))
+            using (var cmd = new Microsoft.Data.SqlClient.SqlCommand(select))
             {
                 cmd.Connection = connection;
                 // A connection that was already open is left open. One opened here is closed in
@@ -71,14 +71,14 @@ namespace MineTra.ExtensionMethods
         /// Maps only the first row; any further rows are not read. Returns null when the query
         /// yields no rows.
         /// </summary>
-        public static T Find<T>(this System.Data.SqlClient.SqlConnection connection, string select) where T : class, new()
+        public static T Find<T>(this Microsoft.Data.SqlClient.SqlConnection connection, string select) where T : class, new()
         {
             if (connection == null)
                 throw new ArgumentNullException("connection");
             if (string.IsNullOrWhiteSpace(select))
                 throw new ArgumentException("select");
 
-            using (var cmd = new System.Data.SqlClient.SqlCommand(select))
+            using (var cmd = new Microsoft.Data.SqlClient.SqlCommand(select))
             {
                 cmd.Connection = connection;
                 bool ct = connection.State == System.Data.ConnectionState.Open;
@@ -115,14 +115,14 @@ namespace MineTra.ExtensionMethods
         /// <summary>
         /// Each row becomes a dictionary keyed by column name.
         /// </summary>
-        public static RecordList Select(this System.Data.SqlClient.SqlConnection connection, string select)
+        public static RecordList Select(this Microsoft.Data.SqlClient.SqlConnection connection, string select)
         {
             if (connection == null)
                 throw new ArgumentNullException("connection");
             if (string.IsNullOrWhiteSpace(select))
                 throw new ArgumentException("select");
 
-            using (var cmd = new System.Data.SqlClient.SqlCommand(select))
+            using (var cmd = new Microsoft.Data.SqlClient.SqlCommand(select))
             {
                 cmd.Connection = connection;
                 bool ct = connection.State == System.Data.ConnectionState.Open;
@@ -143,12 +143,10 @@ namespace MineTra.ExtensionMethods
                         {
                             var valueList = new ValueList();
 
-                            // These are the columns of the schema table, such as ColumnName and
-                            // DataType, not the result-set columns. The keys are the schema's
-                            // field names rather than the query's columns.
-                            foreach (System.Data.DataColumn col in schema.Columns)
+                            // Each row of the schema table describes one result-set column.
+                            foreach (System.Data.DataRow col in schema.Rows)
                             {
-                                valueList.Add(col.ColumnName,reader[col.ColumnName]);
+                                valueList.Add((string)col["ColumnName"],reader[(string)col["ColumnName"]]);
                             }
 
                             result.Add(valueList);
@@ -173,7 +171,7 @@ namespace MineTra.ExtensionMethods
         /// Yields names in ordinal order, lazily. The reader must stay open while the names are
         /// enumerated.
         /// </summary>
-        public static IEnumerable<string> GetColumnNames(this System.Data.SqlClient.SqlDataReader reader)
+        public static IEnumerable<string> GetColumnNames(this Microsoft.Data.SqlClient.SqlDataReader reader)
         {
             for (int i = 0; i < reader.FieldCount; i++)
             {
@@ -184,14 +182,14 @@ namespace MineTra.ExtensionMethods
         /// <summary>
         /// With no rows, returns an empty ValueList rather than null.
         /// </summary>
-        public static ValueList Find(this System.Data.SqlClient.SqlConnection connection, string select)
+        public static ValueList Find(this Microsoft.Data.SqlClient.SqlConnection connection, string select)
         {
             if (connection == null)
                 throw new ArgumentNullException("connection");
             if (string.IsNullOrWhiteSpace(select))
                 throw new ArgumentException("select");
 
-            using (var cmd = new System.Data.SqlClient.SqlCommand(select))
+            using (var cmd = new Microsoft.Data.SqlClient.SqlCommand(select))
             {
                 cmd.Connection = connection;
                 bool ct = connection.State == System.Data.ConnectionState.Open;
@@ -237,14 +235,14 @@ namespace MineTra.ExtensionMethods
         /// <param name="connection">Connection to DB</param>
         /// <param name="cmdText">SQL command</param>
         /// <param name="ownTransaction">If this connection is open, false for joining connection transaction, true for new transaction</param>
-        public static int ExecSql(this System.Data.SqlClient.SqlConnection connection, string cmdText,  bool ownTransaction = false)
+        public static int ExecSql(this Microsoft.Data.SqlClient.SqlConnection connection, string cmdText,  bool ownTransaction = false)
         {
             if (connection == null)
                 throw new ArgumentNullException("connection");
             if (string.IsNullOrWhiteSpace(cmdText))
                 throw new ArgumentException("cmdText");
 
-            using (var cmd = new System.Data.SqlClient.SqlCommand(cmdText))
+            using (var cmd = new Microsoft.Data.SqlClient.SqlCommand(cmdText))
             {
                 cmd.Connection = connection;
                 bool ct = connection.State == System.Data.ConnectionState.Open;
@@ -290,14 +288,14 @@ namespace MineTra.ExtensionMethods
             }
         }
 
-        public static object ExecScalar(this System.Data.SqlClient.SqlConnection connection, string cmdText)
+        public static object ExecScalar(this Microsoft.Data.SqlClient.SqlConnection connection, string cmdText)
         {
             if (connection == null)
                 throw new ArgumentNullException("connection");
             if (string.IsNullOrWhiteSpace(cmdText))
                 throw new ArgumentException("cmdText");
 
-            using (var cmd = new System.Data.SqlClient.SqlCommand(cmdText))
+            using (var cmd = new Microsoft.Data.SqlClient.SqlCommand(cmdText))
             {
                 cmd.Connection = connection;
                 bool ct = connection.State == System.Data.ConnectionState.Open;
@@ -323,7 +321,7 @@ namespace MineTra.ExtensionMethods
         /// A plain cast. It throws on a type mismatch, and on DBNull or no rows when T is a value
         /// type. For reference types, no rows gives null.
         /// </summary>
-        public static T ExecScalar<T>(this System.Data.SqlClient.SqlConnection connection, string cmdText)
+        public static T ExecScalar<T>(this Microsoft.Data.SqlClient.SqlConnection connection, string cmdText)
         {
             return (T)connection.ExecScalar(cmdText);
         }
@@ -339,12 +337,12 @@ namespace MineTra.ExtensionMethods
 
             var mappings = new Dictionary<string, PropertyInfo>();
 
-            foreach (System.Data.DataColumn col in schema.Columns)
+            foreach (System.Data.DataRow col in schema.Rows)
             {
                 // Exact, case-sensitive name match. The first matching property wins.
-                var prop = p.FirstOrDefault(i => i.Name == col.ColumnName);
+                var prop = p.FirstOrDefault(i => i.Name == (string)col["ColumnName"]);
                 if (prop != null)
-                    mappings.Add(col.ColumnName, prop);
+                    mappings.Add((string)col["ColumnName"], prop);
             }
 
             return mappings;

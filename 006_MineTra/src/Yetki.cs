@@ -1,0 +1,9 @@
+namespace MineTra
+{
+    /// <summary>
+    /// The logged-in user's permissions (SirketBilgileri.yetki).
+    /// </summary>
+    public class Yetki
+    {
+    }
+}
