@@ -4,7 +4,7 @@ using System;
 using System.IO.Pipes;
 using System.Text;
 using System.Threading.Tasks;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 
 namespace RenlaVia.Print
 {
@@ -36,6 +36,7 @@ namespace RenlaVia.Print
                         {
                             byte[] buffer = new byte[512];
                             int bytesRead = await server.ReadAsync(buffer, 0, buffer.Length);
+                            if (bytesRead == 0) break; // the client has gone (Mono keeps IsConnected true)
                             string receivedJson = Encoding.UTF8.GetString(buffer, 0, bytesRead);
 
                             if (!string.IsNullOrWhiteSpace(receivedJson))
