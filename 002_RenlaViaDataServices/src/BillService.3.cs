@@ -29,8 +29,8 @@ namespace RenlaVia.Data.Services
                 {
                     MasaID = tableID,
                     CariID = cus?.ID,
-                    CariKod = cus?.Name,
-                    CariIsim = "",
+                    CariKod = cus?.Code,
+                    CariIsim = cus?.Name,
                     Aciklama = description,
                     KisiSayisi = 1,
                     KayitYapanKullanici = user

@@ -10,8 +10,6 @@ namespace RenlaVia.Data.Services
 {
     public partial class BillService
     {
-        private System.Data.IDbConnection tn;
-
         public async Task UpdateItemPriceAsync(int id, decimal price)
         {
             await tn.QueryAsync("p_RestaurantAdisyonFiyatDegistir", new { id, price },
@@ -49,6 +47,17 @@ namespace RenlaVia.Data.Services
             return await tn.ExecuteScalarAsync<decimal>("p_RestaurantAdisyonTutarGuncellePDA",
                 new { tableID, billNr },
                 commandType: System.Data.CommandType.StoredProcedure);
+        }
+        /// <summary>
+        /// Recalculates the bill that line itemID belongs to. The line is read without a Silindi
+        /// filter, since DeleteItemAsync calls this after deleting it.
+        /// </summary>
+        public async Task<decimal> UpdateAmountAsync(int itemID)
+        {
+            var item = await GetItemAsync(itemID);
+            if (item == null)
+                return 0;
+            return await UpdateAmountAsync(item.MasaID, item.AdisyonNo);
         }
         public async Task OfferTreatAsync(int id, string user, string description, float quantity)
         {
@@ -130,7 +139,7 @@ namespace RenlaVia.Data.Services
                     // the source bill.
                     if (item.TransferQuantity <= 0) continue;
 
-                    await BillItemTransferAsync(to, user, toBillNr, item, isBillFullyTransfered);
+                    await TransferItemAsync(item, user, to, toBillNr, isBillFullyTransfered);
                 }
                 if (isBillFullyTransfered)
                 {
@@ -168,7 +177,7 @@ namespace RenlaVia.Data.Services
                 commandType: System.Data.CommandType.StoredProcedure);
         }
 
-        public async Task PrintBillAsync(int tableID, string billNr,string companyCode, bool repeat)
+        public async Task PrintBillAsync(int tableID, string billNr,string companyCode, bool repeat = false)
         {
             try
             {
@@ -197,7 +206,7 @@ namespace RenlaVia.Data.Services
                 commandType: System.Data.CommandType.StoredProcedure);
         }
 
-        public async Task PrintOrdersAsync(int tableID, string billNr, string companyCode, bool repeat)
+        public async Task PrintOrdersAsync(int tableID, string billNr, string companyCode, bool repeat = false)
         {
             try
             {

@@ -43,7 +43,6 @@ namespace RenlaVia.Data.Services
                           }, commandType: CommandType.StoredProcedure);
             }
         }
-        private IDbConnection tn;
         public async Task<IEnumerable<MenuOptionGroup>> GetMenuOptionGroupsAsync(int billItemID)
         {
             return (await tn.QueryAsync(@"
@@ -101,8 +100,8 @@ namespace RenlaVia.Data.Services
             {
                 SubItemID = subItemID
             });
-            // Filters on ID = @SubItemID, which here holds the option row ID passed in, not
-            // itemID; the Silindi = 0 condition limits the reset to rows not marked deleted.
+            // Resets the menu line itself (itemID, passed as @SubItemID) so it prints again; the
+            // Silindi = 0 condition limits the reset to rows not marked deleted.
             await tn.ExecuteAsync(@"
             UPDATE RestaurantAdisyonKalem 
             SET YazdirilanMiktar = 0, 
@@ -111,7 +110,7 @@ namespace RenlaVia.Data.Services
               AND Silindi = 0",
             new
             {
-                SubItemID = subItemID
+                SubItemID = itemID
             });
             return await UpdateItemAmountAsync(itemID, productGroupID);
         }

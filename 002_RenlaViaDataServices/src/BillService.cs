@@ -7,8 +7,6 @@ namespace RenlaVia.Data.Services
 {
   public partial class BillService
   {
-    private IDbConnection tn;
-
     /// <summary>
     /// Keeps the caller's connection as given, with no null check.
     /// </summary>

@@ -39,13 +39,13 @@ public static class PrintServiceClient
         var data = info.Serialize();
 
         var buffer = Encoding.UTF8.GetBytes(data);
-        await _client.WriteAsync(buffer);
+        await _client.WriteAsync(buffer, 0, buffer.Length);
         await _client.FlushAsync();
 
         buffer = new byte[512];
         // The reply is taken from one read of up to 512 bytes; bytes beyond that are not read
         // here.
-        var n = await _client.ReadAsync(buffer);
+        var n = await _client.ReadAsync(buffer, 0, buffer.Length);
         return Encoding.UTF8.GetString(buffer, 0, n);
     }
 
@@ -65,7 +65,7 @@ public static class PrintServiceClient
 
         var startInfo = new ProcessStartInfo
         {
-            FileName = "RenlaVia.Print.exe",
+            FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RenlaVia.Print.exe"),
             UseShellExecute = false,
             CreateNoWindow = TestPrint == false
         };

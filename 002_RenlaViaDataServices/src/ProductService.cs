@@ -23,7 +23,7 @@ namespace RenlaVia.Data.Services
         {
             try
             {
-                var result = (await tw.QueryAsync("p_HizliSatisUrunListesiBirimGetir", new { HizliSatisUrunID = productID }))
+                var result = (await tw.QueryAsync("p_HizliSatisUrunListesiBirimGetir", new { HizliSatisUrunID = productID }, commandType: CommandType.StoredProcedure))
                     .Select(r =>
                     {
                         // OlcuBirimi is read as "name / price". E.g. "Large / 12.50" gives Name
@@ -227,6 +227,7 @@ namespace RenlaVia.Data.Services
                 Uom = r.OlcuBirimi,
                 Price = r.Tutar ?? 0,
                 PriceFormated = (r.Tutar == null) ? "" : r.Tutar.ToString("#,##0.00"),
+                IsMenu = r.Menu ?? false,
             }).ToList();
 
             var permissionService = new MobilePermissionService(tx);
@@ -278,7 +279,7 @@ namespace RenlaVia.Data.Services
             var price = r.Fiyat ?? 0d;
             var product = new Product
             {
-                ID = r.StokId ?? 0,
+                ID = r.StokID ?? 0,
                 ProductID = r.StokID ?? 0,
                 ProductCode = r.StokKod,
                 ProductName = r.StokIsim,

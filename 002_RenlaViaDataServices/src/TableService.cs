@@ -101,7 +101,7 @@ namespace RenlaVia.Data.Services
                     GroupName = r.GrupKod == null ? "Sanal" : r.GrupKod,
                     Occupied = r.Dolu,
                     PersonCount = Math.Max((int)r.KisiSayisi, 1),
-                    OpenedAt = r.AcilisTarihi,
+                    OpenedAt = r.KayitTarihi,
                     BillID = r.AdisyonID,
                     BillNr = r.Dolu ? r.AdisyonNo : null,
                     BillAmount = Math.Min(r.Bakiye ?? 0, r.Tutar ?? 0),
@@ -232,12 +232,13 @@ namespace RenlaVia.Data.Services
                        GroupID = r.GrupKodID ?? 0,
                        Occupied = r.Dolu,
                        PersonCount = r.KisiSayisi != null ? Math.Max((int)r.KisiSayisi, 1) : 1,
-                       OpenedAt = r.AcilisTarihi,
+                       OpenedAt = r.KayitTarihi,
                        BillID = r.AdisyonID,
                        BillNr = r.AdisyonNo,
                        BillAmount = r.Bakiye ?? 0,
                        BillAmountFormated = r.Bakiye?.ToString("#,##0.00") ?? "",
-                       IsPrinted = r.Yazdirildi ?? false
+                       IsPrinted = r.MutfakYazdirildi == 1,
+                       User = r.Garson
                    };
         }
     }

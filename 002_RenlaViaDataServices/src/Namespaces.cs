@@ -1,0 +1,8 @@
+// Namespaces the given files name in using lines only.
+namespace RenlaVia.Data.Dtos { }
+namespace RenlaVia.Data.Entities { }
+namespace RenlaVia.Shared.Requests { }
+namespace RenlaVia.Shared.Results { }
+namespace RenlaVia.Shared.Results.Service { }
+namespace RenlaVia.Shared.DTOs { }
+namespace RenlaVia.Shared.Constants { }
