@@ -45,8 +45,9 @@ PY
     install_missing
     start_stand_ins
     dotnet build 005_RenlaViaWin/RenlaVia.Win.csproj -c Release -nologo -v q
-    exe=005_RenlaViaWin/bin/Release/net48/RenlaVia.Win.exe
-    if [ -n "${DISPLAY:-}" ]; then exec mono "$exe"; else exec xvfb-run -a mono "$exe"; fi
+    # The window keeps its settings beside the exe and writes Flap3Log.txt in the current folder: run it from there.
+    cd 005_RenlaViaWin/bin/Release/net48
+    if [ -n "${DISPLAY:-}" ]; then exec mono RenlaVia.Win.exe; else exec xvfb-run -a mono RenlaVia.Win.exe; fi
     ;;
   print)
     install_missing

@@ -74,6 +74,7 @@ namespace RenlaVia.Win
             userList = new System.Windows.Forms.ListBox();
             pageLog = new System.Windows.Forms.TabPage();
             txtLog = new System.Windows.Forms.RichTextBox();
+            btnShowLogHistory = new System.Windows.Forms.Button();
             panel1.SuspendLayout();
             contextMenuStrip1.SuspendLayout();
             tab.SuspendLayout();
@@ -225,6 +226,7 @@ namespace RenlaVia.Win
             radioTest.TabIndex = 1;
             radioTest.Text = "Test yazıcısı (PDF)";
             radioTest.UseVisualStyleBackColor = true;
+            radioTest.CheckedChanged += radioButton1_CheckedChanged;
             // 
             // radioButton1
             // 
@@ -238,6 +240,7 @@ namespace RenlaVia.Win
             radioButton1.TabStop = true;
             radioButton1.Text = "Tanımlı yazıcılar (önerilen)";
             radioButton1.UseVisualStyleBackColor = true;
+            radioButton1.CheckedChanged += radioButton1_CheckedChanged;
             // 
             // groupBox4
             // 
@@ -311,6 +314,7 @@ namespace RenlaVia.Win
             cmbLocalPort.Size = new System.Drawing.Size(119, 28);
             cmbLocalPort.TabIndex = 2;
             cmbLocalPort.TabStop = false;
+            cmbLocalPort.SelectedIndexChanged += cmbLocalPort_SelectedIndexChanged;
             // 
             // txtLocalAddress
             // 
@@ -558,6 +562,7 @@ namespace RenlaVia.Win
             // pageLog
             // 
             pageLog.Controls.Add(txtLog);
+            pageLog.Controls.Add(btnShowLogHistory);
             pageLog.Location = new System.Drawing.Point(4, 29);
             pageLog.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
             pageLog.Name = "pageLog";
@@ -580,6 +585,18 @@ namespace RenlaVia.Win
             txtLog.TabIndex = 1;
             txtLog.TabStop = false;
             txtLog.Text = ">";
+            // 
+            // btnShowLogHistory
+            // 
+            btnShowLogHistory.Dock = System.Windows.Forms.DockStyle.Bottom;
+            btnShowLogHistory.Location = new System.Drawing.Point(0, 521);
+            btnShowLogHistory.Name = "btnShowLogHistory";
+            btnShowLogHistory.Size = new System.Drawing.Size(655, 31);
+            btnShowLogHistory.TabIndex = 2;
+            btnShowLogHistory.TabStop = false;
+            btnShowLogHistory.Text = "Log Geçmişi";
+            btnShowLogHistory.UseVisualStyleBackColor = true;
+            btnShowLogHistory.Click += btnShowLogHistory_Click;
             // 
             // ServerConfig
             // 
@@ -665,5 +682,6 @@ namespace RenlaVia.Win
         private CheckedListBox permissionsList;
         private Button btnCopyPermissions;
         private CheckBox chkIsMobileUser;
+        private Button btnShowLogHistory;
     }
 }

@@ -267,6 +267,17 @@ namespace RenlaVia.Win
 
 		private void LicenseChecked()
 		{
+			// The licence flags come from the Flap database. A failure leaves them as they were, so
+			// no licence is granted by it.
+			try
+			{
+				using var sysDb = new FlapDb();
+				new LicenseService(sysDb.Connection).GetLicenseAsync().ConfigureAwait(false).GetAwaiter().GetResult();
+			}
+			catch (Exception ex)
+			{
+				Logger.WriteException(ex);
+			}
 		}
 
 		private void ShowForm_Click(object sender, EventArgs e)
@@ -323,6 +334,18 @@ namespace RenlaVia.Win
 
 			UpdatePermissionUI();
 		}
+		private void Logout()
+		{
+			_loggedIn = false;
+
+			// The list is emptied first, so no user is selected while the boxes are cleared and
+			// nothing is written back.
+			userList.Items.Clear();
+
+			_selectedPermissions = new();
+			LoadPermissionsUI();
+		}
+
 		private void UpdatePermissionUI()
 		{
 			userListGroup.Visible = _loggedIn;
@@ -617,6 +640,49 @@ namespace RenlaVia.Win
 			}
 
 			Task.Run(CopyFromDefault);
+		}
+
+		private async Task CopyToAllUsers()
+		{
+			try
+			{
+				using var sysDb = new FlapDb();
+				var permissions = new MobilePermissionService(sysDb.Connection);
+
+				// Index 0 is the default entry; every entry after it is a user.
+				var defaultUserName = userList.Items[0].ToString();
+				var userNames = userList.Items.Cast<object>().Skip(1).Select(i => i.ToString()).ToList();
+
+				var defaultPermissions = await permissions.GetPermissionsAsync(defaultUserName).ConfigureAwait(false);
+
+				foreach (var userName in userNames)
+				{
+					await permissions.SetPermissionAsync("MasaIptalEdebilsin", defaultPermissions.AllowCancelTable, userName).ConfigureAwait(false);
+					await permissions.SetPermissionAsync("MasaAktarabilsin", defaultPermissions.AllowTransferTable, userName).ConfigureAwait(false);
+					await permissions.SetPermissionAsync("HesapAlabilsin", defaultPermissions.AllowCollectPayment, userName).ConfigureAwait(false);
+					await permissions.SetPermissionAsync("HesapYazdirabilsin", defaultPermissions.AllowPrintCheck, userName).ConfigureAwait(false);
+					await permissions.SetPermissionAsync("FiyatDegistirebilsin", defaultPermissions.AllowChangePrice, userName).ConfigureAwait(false);
+					await permissions.SetPermissionAsync("IndirimYapabilsin", defaultPermissions.AllowDiscount, userName).ConfigureAwait(false);
+					await permissions.SetPermissionAsync("IkramYapabilsin", defaultPermissions.AllowOfferTreat, userName).ConfigureAwait(false);
+					await permissions.SetPermissionAsync("IptalEdebilsin", defaultPermissions.AllowCancel, userName).ConfigureAwait(false);
+					await permissions.SetPermissionAsync("YazdirilaniIptalEdebilsin", defaultPermissions.AllowCancelPrinted, userName).ConfigureAwait(false);
+					await permissions.SetPermissionAsync("MiktarGorebilsin", defaultPermissions.AllowViewQuantity, userName).ConfigureAwait(false);
+					await permissions.SetPermissionAsync("TumMasalaraMudehaleEdebilsin", defaultPermissions.AllowManageAllTables, userName).ConfigureAwait(false);
+					await permissions.SetPermissionAsync("TekrarYazdirabilsin", defaultPermissions.AllowReprint, userName).ConfigureAwait(false);
+				}
+
+				_selectedPermissions = defaultPermissions;
+			}
+			catch (Exception ex)
+			{
+				Logger.WriteException(ex);
+
+				MessageBox.Show(ex.Message);
+			}
+			finally
+			{
+				LoadPermissionsUI();
+			}
 		}
 
 		private async Task CopyFromDefault()

@@ -1,0 +1,13 @@
+namespace RenlaVia.Win
+{
+	internal static class Program
+	{
+		[STAThread]
+		static void Main()
+		{
+			Application.EnableVisualStyles();
+			Application.SetCompatibleTextRenderingDefault(false);
+			Application.Run(new ServerConfig());
+		}
+	}
+}
