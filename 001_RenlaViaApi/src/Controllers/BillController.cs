@@ -384,7 +384,7 @@ public class BillController : BaseController
             await _bills.ResetPrintRequiredAsync(tableID, billNr);
             if (await _bills.CheckPrintRequiredAsync(tableID, billNr))
             {
-                await _bills.PrintOrdersAsync(tableID, billNr, companyCode, reprint: true);
+                await _bills.PrintOrdersAsync(tableID, billNr, companyCode, repeat: true);
                 await _db.Connection.NotifyUpdatesAsync();
                 return NoContent();
             }

@@ -1,0 +1,6 @@
+namespace RenlaVia.Api.Dtos;
+
+public class CreateVirtualTableRequest
+{
+    public string? Name { get; set; } = default!;
+}

@@ -1,0 +1,8 @@
+using RenlaVia.Data.Models;
+
+namespace RenlaVia.Api.Dtos;
+
+public class TableGroupsResponse
+{
+    public IEnumerable<TableGroup> Result { get; set; } = default!;
+}
