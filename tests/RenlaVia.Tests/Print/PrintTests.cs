@@ -29,10 +29,10 @@ public class PrintTests : IAsyncLifetime
         table = TestDb.Restaurant<int>("INSERT INTO RestaurantMasalar (MasaAdi, Dolu) VALUES ('Bahçe 9', 1) RETURNING ID");
         billNr = "P" + table;
         var k = new { t = table, b = billNr };
-        // Künefe (a treat) went to the kitchen already, one of the three Ayran too; Ayran comes with a menu option
+        // stock IDs no other test's stock takes; Künefe (a treat) went to the kitchen already, one of the three Ayran too; Ayran comes with a menu option
         TestDb.Restaurant(@"INSERT INTO RestaurantAdisyonUst (MasaID, AdisyonNo) VALUES (@t, @b);
             INSERT INTO RestaurantAdisyonKalem (MasaID, AdisyonNo, StokID, StokIsim, Miktar, Fiyat, Tutar, Indirim, YazdirilanMiktar, Aciklama) VALUES
-              (@t, @b, 1, 'Mercimek Çorbası', 2, 45, 90, 0, 0, 'acısız'), (@t, @b, 2, 'Ayran', 3, 15, 45, 0, 1, NULL), (@t, @b, 3, 'Künefe', 1, 80, 80, 100, 1, NULL);
+              (@t, @b, 90001, 'Mercimek Çorbası', 2, 45, 90, 0, 0, 'acısız'), (@t, @b, 90002, 'Ayran', 3, 15, 45, 0, 1, NULL), (@t, @b, 90003, 'Künefe', 1, 80, 80, 100, 1, NULL);
             INSERT INTO RestaurantUrunGrubuKalem (UrunGrupID, StokID, StokIsim) VALUES (1, 1, 'Patates Kızartması');
             INSERT INTO RestaurantAdisyonKalemAlt (MasaID, AdisyonNo, KalemID, KalemAltID)
               SELECT @t, @b, (SELECT ID FROM RestaurantAdisyonKalem WHERE MasaID = @t AND StokIsim = 'Ayran'), MAX(ID) FROM RestaurantUrunGrubuKalem;

@@ -38,10 +38,12 @@ public class ServerConfigTests : IDisposable
             INSERT INTO MobilYetkiler (KullaniciAdi, MobilKullanici, IptalEdebilsin) VALUES (@ali, 1, 1);
             INSERT INTO Lisans (Kod, Deger, Deger2) VALUES ('bXV6', 'ZGVnZXI=', 'Y')", new { admin = "admin", ali = "ali", veli = "veli", Default });
         Boxes();
+        Watching = true;
     }
 
     public void Dispose()
     {
+        Watching = false;
         if (RestApi.Services != null) RestApi.StopAsync().Wait(TimeSpan.FromSeconds(30));
         Call(() => _forms.ForEach(f => f.Dispose()));
         Unhook(typeof(Logger), nameof(Logger.OnLog));

@@ -33,8 +33,12 @@ internal static class Ui
         _closer = new System.Threading.Timer(_ => CloseBoxes(), null, 100, 100);
     }
 
+    /// <summary>Boxes are closed only while a window test runs: the other tests answer their own.</summary>
+    public static bool Watching;
+
     private static void CloseBoxes()
     {
+        if (!Watching) return;
         try
         {
             foreach (var form in Application.OpenForms.Cast<Form>().ToList())
