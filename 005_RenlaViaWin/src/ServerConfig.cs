@@ -657,18 +657,7 @@ namespace RenlaVia.Win
 
 				foreach (var userName in userNames)
 				{
-					await permissions.SetPermissionAsync("MasaIptalEdebilsin", defaultPermissions.AllowCancelTable, userName).ConfigureAwait(false);
-					await permissions.SetPermissionAsync("MasaAktarabilsin", defaultPermissions.AllowTransferTable, userName).ConfigureAwait(false);
-					await permissions.SetPermissionAsync("HesapAlabilsin", defaultPermissions.AllowCollectPayment, userName).ConfigureAwait(false);
-					await permissions.SetPermissionAsync("HesapYazdirabilsin", defaultPermissions.AllowPrintCheck, userName).ConfigureAwait(false);
-					await permissions.SetPermissionAsync("FiyatDegistirebilsin", defaultPermissions.AllowChangePrice, userName).ConfigureAwait(false);
-					await permissions.SetPermissionAsync("IndirimYapabilsin", defaultPermissions.AllowDiscount, userName).ConfigureAwait(false);
-					await permissions.SetPermissionAsync("IkramYapabilsin", defaultPermissions.AllowOfferTreat, userName).ConfigureAwait(false);
-					await permissions.SetPermissionAsync("IptalEdebilsin", defaultPermissions.AllowCancel, userName).ConfigureAwait(false);
-					await permissions.SetPermissionAsync("YazdirilaniIptalEdebilsin", defaultPermissions.AllowCancelPrinted, userName).ConfigureAwait(false);
-					await permissions.SetPermissionAsync("MiktarGorebilsin", defaultPermissions.AllowViewQuantity, userName).ConfigureAwait(false);
-					await permissions.SetPermissionAsync("TumMasalaraMudehaleEdebilsin", defaultPermissions.AllowManageAllTables, userName).ConfigureAwait(false);
-					await permissions.SetPermissionAsync("TekrarYazdirabilsin", defaultPermissions.AllowReprint, userName).ConfigureAwait(false);
+					await SetPermissionsAsync(permissions, defaultPermissions, userName).ConfigureAwait(false);
 				}
 
 				_selectedPermissions = defaultPermissions;
@@ -715,19 +704,7 @@ namespace RenlaVia.Win
 
 				var defaultPermissions = await permissions.GetPermissionsAsync(defaultUserName);
 
-				await permissions.SetPermissionAsync("MasaIptalEdebilsin", defaultPermissions.AllowCancelTable, userName).ConfigureAwait(false);
-				await permissions.SetPermissionAsync("MasaAktarabilsin", defaultPermissions.AllowTransferTable, userName).ConfigureAwait(false);
-				await permissions.SetPermissionAsync("HesapAlabilsin", defaultPermissions.AllowCollectPayment, userName).ConfigureAwait(false);
-				await permissions.SetPermissionAsync("HesapYazdirabilsin", defaultPermissions.AllowPrintCheck, userName).ConfigureAwait(false);
-				await permissions.SetPermissionAsync("FiyatDegistirebilsin", defaultPermissions.AllowChangePrice, userName).ConfigureAwait(false);
-				await permissions.SetPermissionAsync("IndirimYapabilsin", defaultPermissions.AllowDiscount, userName).ConfigureAwait(false);
-				await permissions.SetPermissionAsync("FiyatDegistirebilsin", defaultPermissions.AllowChangePrice, userName).ConfigureAwait(false);
-				await permissions.SetPermissionAsync("IkramYapabilsin", defaultPermissions.AllowOfferTreat, userName).ConfigureAwait(false);
-				await permissions.SetPermissionAsync("IptalEdebilsin", defaultPermissions.AllowCancel, userName).ConfigureAwait(false);
-				await permissions.SetPermissionAsync("YazdirilaniIptalEdebilsin", defaultPermissions.AllowCancelPrinted, userName).ConfigureAwait(false);
-				await permissions.SetPermissionAsync("MiktarGorebilsin", defaultPermissions.AllowViewQuantity, userName).ConfigureAwait(false);
-				await permissions.SetPermissionAsync("TumMasalaraMudehaleEdebilsin", defaultPermissions.AllowManageAllTables, userName).ConfigureAwait(false);
-				await permissions.SetPermissionAsync("TekrarYazdirabilsin", defaultPermissions.AllowReprint, userName).ConfigureAwait(false);
+				await SetPermissionsAsync(permissions, defaultPermissions, userName).ConfigureAwait(false);
 
 				// The copied defaults become the current set, so LoadPermissionsUI shows them
 				// without reading the database again.
@@ -743,6 +720,23 @@ namespace RenlaVia.Win
 			{
 				LoadPermissionsUI();
 			}
+		}
+
+		private static async Task SetPermissionsAsync(MobilePermissionService permissions, MobilePermissions defaultPermissions, string userName)
+		{
+			await permissions.SetPermissionAsync("MasaIptalEdebilsin", defaultPermissions.AllowCancelTable, userName).ConfigureAwait(false);
+			await permissions.SetPermissionAsync("MasaAktarabilsin", defaultPermissions.AllowTransferTable, userName).ConfigureAwait(false);
+			await permissions.SetPermissionAsync("HesapAlabilsin", defaultPermissions.AllowCollectPayment, userName).ConfigureAwait(false);
+			await permissions.SetPermissionAsync("HesapYazdirabilsin", defaultPermissions.AllowPrintCheck, userName).ConfigureAwait(false);
+			await permissions.SetPermissionAsync("FiyatDegistirebilsin", defaultPermissions.AllowChangePrice, userName).ConfigureAwait(false);
+			await permissions.SetPermissionAsync("IndirimYapabilsin", defaultPermissions.AllowDiscount, userName).ConfigureAwait(false);
+			await permissions.SetPermissionAsync("FiyatDegistirebilsin", defaultPermissions.AllowChangePrice, userName).ConfigureAwait(false);
+			await permissions.SetPermissionAsync("IkramYapabilsin", defaultPermissions.AllowOfferTreat, userName).ConfigureAwait(false);
+			await permissions.SetPermissionAsync("IptalEdebilsin", defaultPermissions.AllowCancel, userName).ConfigureAwait(false);
+			await permissions.SetPermissionAsync("YazdirilaniIptalEdebilsin", defaultPermissions.AllowCancelPrinted, userName).ConfigureAwait(false);
+			await permissions.SetPermissionAsync("MiktarGorebilsin", defaultPermissions.AllowViewQuantity, userName).ConfigureAwait(false);
+			await permissions.SetPermissionAsync("TumMasalaraMudehaleEdebilsin", defaultPermissions.AllowManageAllTables, userName).ConfigureAwait(false);
+			await permissions.SetPermissionAsync("TekrarYazdirabilsin", defaultPermissions.AllowReprint, userName).ConfigureAwait(false);
 		}
 
 		private void chkIsMobileUser_CheckedChanged(object sender, EventArgs e)
