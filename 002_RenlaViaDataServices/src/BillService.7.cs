@@ -49,16 +49,10 @@ namespace RenlaVia.Data.Services
                 commandType: System.Data.CommandType.StoredProcedure);
         }
         /// <summary>
-        /// Recalculates the bill that line itemID belongs to. The line is read without a Silindi
-        /// filter, since DeleteItemAsync calls this after deleting it.
+        /// Recalculates the bill that line itemID belongs to: GetLastPaidAmount finds the line's table and bill
+        /// (without a Silindi filter, since DeleteItemAsync calls this after deleting the line).
         /// </summary>
-        public async Task<decimal> UpdateAmountAsync(int itemID)
-        {
-            var item = await GetItemAsync(itemID);
-            if (item == null)
-                return 0;
-            return await UpdateAmountAsync(item.MasaID, item.AdisyonNo);
-        }
+        public Task<decimal> UpdateAmountAsync(int itemID) => GetLastPaidAmount(itemID);
         public async Task OfferTreatAsync(int id, string user, string description, float quantity)
         {
             await tn.QueryAsync("p_RestaurantAdisyonKalemIkram",
