@@ -13,7 +13,7 @@ public class AyarTests
     static long Rows(string where) => Convert.ToInt64(ErpDb.Scalar("select count(*) from Belgeler where " + where));
 
     [Fact]
-    public void Grid_layout_is_saved_restored_and_deleted()
+    public void GridLayoutIsSavedRestoredAndDeleted()
     {
         using var c = ErpDb.Open();
         var cmd = new SqlCommand("", c);
@@ -45,7 +45,7 @@ public class AyarTests
     }
 
     [Fact]
-    public void Height_is_70_until_one_is_saved_and_then_the_last_saved()
+    public void HeightIs70UntilOneIsSavedAndThenTheLastSaved()
     {
         ErpDb.Exec("DELETE FROM Belgeler WHERE BelgeTuru = 'FrmFatura'");
         using var c = ErpDb.Open();
@@ -59,7 +59,7 @@ public class AyarTests
     }
 
     [Fact]
-    public void Required_field_check_fails_on_an_empty_field_and_passes_when_filled()
+    public void RequiredFieldCheckFailsOnAnEmptyFieldAndPassesWhenFilled()
     {
         ErpDb.Exec("INSERT INTO ZorunluAlanlar (Modul, KontrolIsmi) VALUES ('Stok Kart Kaydı', 'txtStokKodu'), ('Stok Kart Kaydı', 'txtYok')");
         using var c = ErpDb.Open();

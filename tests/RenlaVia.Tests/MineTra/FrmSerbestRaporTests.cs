@@ -47,7 +47,7 @@ public class FrmSerbestRaporTests
     }
 
     [Fact]
-    public void Wizard_lists_views_and_columns_and_offers_only_number_columns_as_totals()
+    public void WizardListsViewsAndColumnsAndOffersOnlyNumberColumnsAsTotals()
     {
         using var c = ErpDb.Open();
         using var form = Open(c);
@@ -64,7 +64,7 @@ public class FrmSerbestRaporTests
     }
 
     [Fact]
-    public void Constraints_are_added_numbered_and_removed()
+    public void ConstraintsAreAddedNumberedAndRemoved()
     {
         using var c = ErpDb.Open();
         using var form = Open(c);
@@ -83,7 +83,7 @@ public class FrmSerbestRaporTests
     }
 
     [Fact]
-    public void Report_runs_the_built_query_with_each_operator_and_shows_rows_and_sums()
+    public void ReportRunsTheBuiltQueryWithEachOperatorAndShowsRowsAndSums()
     {
         using var c = ErpDb.Open();
         using var form = Open(c);
@@ -106,7 +106,7 @@ public class FrmSerbestRaporTests
     }
 
     [Fact]
-    public void Report_is_saved_listed_loaded_updated_and_deleted()
+    public void ReportIsSavedListedLoadedUpdatedAndDeleted()
     {
         using var c = ErpDb.Open();
         int id;

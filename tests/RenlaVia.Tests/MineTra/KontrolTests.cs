@@ -9,7 +9,7 @@ namespace RenlaVia.Tests.Erp;
 public class KontrolTests
 {
     [Fact]
-    public void YKDataSet_hides_ID_fields_and_spaces_names()
+    public void YKDataSetHidesIDFieldsAndSpacesNames()
     {
         var ds = new YKDataSet();
         Assert.Null(ds.GetFieldDisplayName(new[] { "KullaniciID" }));
@@ -19,7 +19,7 @@ public class KontrolTests
     }
 
     [Fact]
-    public void YKTarih_fills_today_on_leaving_an_empty_box_unless_it_may_stay_empty()
+    public void YKTarihFillsTodayOnLeavingAnEmptyBoxUnlessItMayStayEmpty()
     {
         var culture = Thread.CurrentThread.CurrentCulture;
         Thread.CurrentThread.CurrentCulture = new CultureInfo("tr-TR");
@@ -41,7 +41,7 @@ public class KontrolTests
     }
 
     [Fact]
-    public void Performance_log_appends_a_line()
+    public void PerformanceLogAppendsALine()
     {
         var dir = Environment.CurrentDirectory;
         var tmp = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "mt-perf-" + Guid.NewGuid())).FullName;

@@ -13,7 +13,7 @@ public class SqlHelperTests
     }
 
     [Fact]
-    public void Rows_map_to_objects_and_dictionaries()
+    public void RowsMapToObjectsAndDictionaries()
     {
         ErpDb.Exec("DROP TABLE IF EXISTS mt_kisi; CREATE TABLE mt_kisi (ID int, Ad varchar(50), Tutar numeric(18,2))");
         using var c = new Microsoft.Data.SqlClient.SqlConnection(ErpDb.Restaurant);
@@ -34,7 +34,7 @@ public class SqlHelperTests
     }
 
     [Fact]
-    public void ExecSql_rolls_back_its_own_transaction_on_error()
+    public void ExecSqlRollsBackItsOwnTransactionOnError()
     {
         ErpDb.Exec("DROP TABLE IF EXISTS mt_hareket; CREATE TABLE mt_hareket (ID int PRIMARY KEY, Tutar numeric(18,2))");
         using var c = ErpDb.Open();
@@ -47,7 +47,7 @@ public class SqlHelperTests
     }
 
     [Fact]
-    public void GetDbStatus_tells_a_missing_record_from_a_failing_query()
+    public void GetDbStatusTellsAMissingRecordFromAFailingQuery()
     {
         var applied = Guid.NewGuid();
         ErpDb.Exec($"INSERT INTO Z_DB_STATUS (ID, Code, Status, AppliedOn, AppliedToVersion, Disabled) VALUES ('{applied}', 'K-7', 'OK', '2024-05-01 10:00', '3.1', false)");

@@ -45,7 +45,7 @@ public class PrintTests : IAsyncLifetime
     public async Task DisposeAsync() => await RestApi.StopAsync();
 
     [Fact]
-    public async Task PrintOrders_PrintsTheNewLinesOnce()
+    public async Task PrintOrdersPrintsTheNewLinesOnce()
     {
         var pdf = await Print($"bill/print-orders/{table}");
         Assert.Contains("2 x Mercimek Çorbası", pdf);
@@ -58,7 +58,7 @@ public class PrintTests : IAsyncLifetime
     }
 
     [Fact]
-    public async Task ReprintOrders_PrintsEveryLineAgain()
+    public async Task ReprintOrdersPrintsEveryLineAgain()
     {
         TestDb.Restaurant("UPDATE RestaurantAdisyonKalem SET YazdirilanMiktar = Miktar WHERE MasaID = @table", new { table });
         var pdf = await Print($"bill/reprint-orders/{table}/{billNr}");
@@ -69,7 +69,7 @@ public class PrintTests : IAsyncLifetime
     }
 
     [Fact]
-    public async Task PrintBill_PrintsLinesAndTotals()
+    public async Task PrintBillPrintsLinesAndTotals()
     {
         var pdf = await Print($"bill/print-bill/{table}/{billNr}");
         Assert.Contains("Mercimek Çorbası", pdf);
@@ -80,7 +80,7 @@ public class PrintTests : IAsyncLifetime
     }
 
     [Fact]
-    public async Task Helper_AnswersAnUnknownDesignWithItsError()
+    public async Task HelperAnswersAnUnknownDesignWithItsError()
     {
         Assert.Equal("Geçersiz tasarım: XYZ", await PrintServiceClient.PrintAsync(table, billNr, "", "XYZ", false));
     }
