@@ -1,5 +1,4 @@
 // Namespaces the given files name in using lines only.
-namespace RenlaVia.Data.Dtos { }
 namespace RenlaVia.Data.Entities { }
 namespace RenlaVia.Shared.Requests { }
 namespace RenlaVia.Shared.Results { }

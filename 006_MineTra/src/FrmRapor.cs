@@ -12,8 +12,6 @@ namespace MineTra
     /// </summary>
     public class FrmRapor : Form
     {
-        SqlCommand Sorgu;
-        SirketBilgileri _Sirket;
         public GridControl grKayitlar;
         public GridView gvKayitlar;
         public RepositoryItemTextEdit rpsMiktar;
@@ -26,8 +24,6 @@ namespace MineTra
         public FrmRapor(SqlCommand sorgu, SirketBilgileri _sirket)
         {
             InitializeComponent();
-            Sorgu = sorgu;
-            _Sirket = _sirket;
         }
 
         private void InitializeComponent()

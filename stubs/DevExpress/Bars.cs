@@ -223,21 +223,15 @@ namespace DevExpress.XtraBars
 
 namespace DevExpress.XtraBars.Docking
 {
-    /// <summary>Its layout is its Form's: the bounds of the form and of its named controls, with LayoutVersion.</summary>
+    /// <summary>The stand-in docks no panels, so its layout is its LayoutVersion alone and restoring it changes nothing.</summary>
     public class DockManager : Component
     {
-        /// <summary>The form whose layout this manager keeps.</summary>
-        public ContainerControl Form { get; set; }
         public string LayoutVersion { get; set; }
 
-        public void SaveLayoutToStream(Stream stream)
-        {
-            var layout = ControlLayout.Save("DockManager", Form);
-            layout.SetAttributeValue("LayoutVersion", LayoutVersion ?? "");
-            ControlLayout.Write(layout, stream);
-        }
+        public void SaveLayoutToStream(Stream stream) =>
+            ControlLayout.Write(new XElement("DockManager", new XAttribute("LayoutVersion", LayoutVersion ?? "")), stream);
 
-        public void RestoreLayoutFromStream(Stream stream) => ControlLayout.Restore(ControlLayout.Read(stream), Form);
+        public void RestoreLayoutFromStream(Stream stream) => ControlLayout.Read(stream);
     }
 }
 

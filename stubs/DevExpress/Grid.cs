@@ -113,7 +113,7 @@ namespace DevExpress.XtraGrid
         }
 
         /// <summary>SummaryValue written with DisplayFormat, as the footer shows it.</summary>
-        public string SummaryText => string.Format(string.IsNullOrEmpty(displayFormat) ? "{0}" : displayFormat, SummaryValue);
+        internal string SummaryText => string.Format(string.IsNullOrEmpty(displayFormat) ? "{0}" : displayFormat, SummaryValue);
     }
 
     /// <summary>A group sum. The stand-in has no grouping, so all rows form one group and the value is the

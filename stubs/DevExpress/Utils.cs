@@ -69,11 +69,10 @@ namespace DevExpress.Utils
     {
         public static XElement Save(string tag, Control root) =>
             new XElement(tag, Bounds("Control", root),
-                root == null ? null : root.Controls.Cast<Control>().SelectMany(Descendants).Where(c => c.Name != "").Select(c => Bounds("Child", c)));
+                root.Controls.Cast<Control>().SelectMany(Descendants).Where(c => c.Name != "").Select(c => Bounds("Child", c)));
 
         public static void Restore(XElement layout, Control root)
         {
-            if (root == null) return;
             Apply(layout.Element("Control"), root);
             foreach (var e in layout.Elements("Child"))
                 foreach (var c in root.Controls.Find((string)e.Attribute("Name"), true)) Apply(e, c);
@@ -81,7 +80,7 @@ namespace DevExpress.Utils
 
         static Control[] Descendants(Control c) => new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(Descendants)).ToArray();
 
-        static XElement Bounds(string tag, Control c) => c == null ? null :
+        static XElement Bounds(string tag, Control c) =>
             new XElement(tag, new XAttribute("Name", c.Name), new XAttribute("X", c.Left), new XAttribute("Y", c.Top),
                 new XAttribute("Width", c.Width), new XAttribute("Height", c.Height));
 
