@@ -29,22 +29,22 @@ public sealed class ApiFixture : IAsyncLifetime
             ('apigarson', '48213', 'Ali', 'Kaya'), ('apimudur', '48214', 'Cem', 'Ak'), ('apikasa', '48215', 'Nur', 'Su');
             INSERT INTO MobilYetkiler (KullaniciAdi, MobilKullanici, TumMasalaraMudehaleEdebilsin) VALUES ('apigarson', 1, 0), ('apimudur', 1, 1)");
 
-        SalonGroup = Id("INSERT INTO GrupKodlari (Tur, GrupKod, GrupIsim) VALUES ('RestaurantMasaKategori', 'ApiSalon', 'Salon') RETURNING GrupKodID");
-        Table("ApiSalon 1", SalonGroup);
-        OpenBill(Table("ApiSalon 2", SalonGroup), "apimudur");
-        OpenBill(Table("ApiSalon 3", SalonGroup), "apigarson");
+        SalonGroup = TestDb.Restaurant<int>("INSERT INTO GrupKodlari (Tur, GrupKod, GrupIsim) VALUES ('RestaurantMasaKategori', 'ApiSalon', 'Salon') RETURNING GrupKodID");
+        TestDb.Table("ApiSalon 1", SalonGroup);
+        OpenBill(TestDb.Table("ApiSalon 2", SalonGroup), "apimudur");
+        OpenBill(TestDb.Table("ApiSalon 3", SalonGroup), "apigarson");
 
-        Category = Id("INSERT INTO GrupKodlari (Tur, GrupKod, GrupIsim) VALUES ('RestaurantUrunKategori', 'ApiIcecek', 'ApiIcecek') RETURNING GrupKodID");
+        Category = TestDb.Restaurant<int>("INSERT INTO GrupKodlari (Tur, GrupKod, GrupIsim) VALUES ('RestaurantUrunKategori', 'ApiIcecek', 'ApiIcecek') RETURNING GrupKodID");
         TestDb.Restaurant(@"INSERT INTO GrupKodlari (Tur, GrupKod, GrupIsim, Aciklama1) VALUES ('RestaurantUrunKategoriAlt', 'ApiSoguk', 'ApiIcecek', NULL),
             ('RestaurantUrunAciklamalari', @Category, NULL, 'Buzsuz')", new { Category = Category.ToString() });
-        Kola = Id("INSERT INTO Stoklar (StokKod, StokIsim, OlcuBirimi) VALUES ('API-KOLA', 'ApiKola', 'AD') RETURNING StokID");
-        Menu = Id("INSERT INTO Stoklar (StokKod, StokIsim, OlcuBirimi, Menu) VALUES ('API-MENU', 'ApiMenu', 'AD', 1) RETURNING StokID");
+        Kola = TestDb.Restaurant<int>("INSERT INTO Stoklar (StokKod, StokIsim, OlcuBirimi) VALUES ('API-KOLA', 'ApiKola', 'AD') RETURNING StokID");
+        Menu = TestDb.Restaurant<int>("INSERT INTO Stoklar (StokKod, StokIsim, OlcuBirimi, Menu) VALUES ('API-MENU', 'ApiMenu', 'AD', 1) RETURNING StokID");
         TestDb.Restaurant(@"INSERT INTO StokFiyatlar (StokID, BirimKodu, Tip, Tutar) VALUES (@Kola, 'AD', 'S', 25), (@Menu, 'AD', 'S', 100);
             INSERT INTO RestaurantUrunListesi (KategoriID, UrunID, Birim) VALUES (@Category, @Kola, 'AD');
             INSERT INTO RestaurantUrunGrubuKalem (UrunGrupID, StokID, AnaStok, StokIsim, Birim) VALUES (8801, @Menu, 1, 'ApiMenu', 'AD'), (8801, 8811, 0, 'ApiBurger', 'AD');
             INSERT INTO RestaurantUrunGrubuKalemAlt (UrunGrupID, UstStokID, StokID, StokIsim, Birim, Fiyat) VALUES (8801, 8811, 8812, 'ApiTavuk', 'AD', 5);
             INSERT INTO BankaHesaplari (HesapKodu, HesapAdi, HesapTuru) VALUES ('API-KK', 'ApiBanka KK', 'KrediKarti')", new { Kola, Menu, Category });
-        Customer = Id("INSERT INTO Cariler (CariKod, CariIsim) VALUES ('API-C1', 'ApiMusteri') RETURNING CariID");
+        Customer = TestDb.Restaurant<int>("INSERT INTO Cariler (CariKod, CariIsim) VALUES ('API-C1', 'ApiMusteri') RETURNING CariID");
         TestDb.Restaurant("DELETE FROM Parametreler WHERE ParametreAdi = 'VarsayilanCari'");
         TestDb.Restaurant("INSERT INTO Parametreler (Modul, ParametreAdi, Deger) VALUES ('Restaurant', 'VarsayilanCari', 'API-C1')");
 
@@ -60,18 +60,11 @@ public sealed class ApiFixture : IAsyncLifetime
     {
         await RestApi.StopAsync();
         _client.Dispose();
-        // other tests count the card accounts
-        TestDb.Restaurant("DELETE FROM BankaHesaplari WHERE HesapKodu = 'API-KK'");
     }
-
-    public static int Id(string sql, object args = null) => TestDb.Restaurant<int>(sql, args);
-
-    public static int Table(string name, int? group = null) =>
-        Id("INSERT INTO RestaurantMasalar (MasaAdi, GrupKodID) VALUES (@name, @group) RETURNING ID", new { name, group });
 
     private static void OpenBill(int table, string user)
     {
-        var bill = Id("INSERT INTO RestaurantAdisyonUst (MasaID, AdisyonNo, KayitYapanKullanici) VALUES (@table, @no, @user) RETURNING ID",
+        var bill = TestDb.Restaurant<int>("INSERT INTO RestaurantAdisyonUst (MasaID, AdisyonNo, KayitYapanKullanici) VALUES (@table, @no, @user) RETURNING ID",
             new { table, no = "API" + table, user });
         TestDb.Restaurant("UPDATE RestaurantMasalar SET Dolu = 1, AdisyonID = @bill WHERE ID = @table", new { bill, table });
     }

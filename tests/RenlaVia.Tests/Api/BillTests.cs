@@ -19,7 +19,7 @@ public class BillTests(ApiFixture api)
     [Fact]
     public async Task ABillsLinesChangeThroughTheirEndpoints()
     {
-        var table = ApiFixture.Table("ApiMasa B1");
+        var table = TestDb.Table("ApiMasa B1");
         var id = await AddAsync(table, api.Kola, 2, 25);
         var header = await api.Get($"bill/header/{table}");
         Assert.Equal((api.Customer, 50m), ((int)header["customerID"], (decimal)header["total"]));
@@ -54,7 +54,7 @@ public class BillTests(ApiFixture api)
     [Fact]
     public async Task LinesAreTransferredToAnotherTable()
     {
-        int from = ApiFixture.Table("ApiMasa T1"), to = ApiFixture.Table("ApiMasa T2");
+        int from = TestDb.Table("ApiMasa T1"), to = TestDb.Table("ApiMasa T2");
         var id = await AddAsync(from, api.Kola, 2, 25);
         var available = (await api.Get($"bill/available-transfer-items/{from}"))["items"].Single();
         Assert.Equal((id, 2m, 2m), ((int)available["id"], (decimal)available["quantity"], (decimal)available["transferQuantity"]));
@@ -69,7 +69,7 @@ public class BillTests(ApiFixture api)
     [Fact]
     public async Task AMenusComponentIsSwappedForAnOption()
     {
-        var table = ApiFixture.Table("ApiMasa M");
+        var table = TestDb.Table("ApiMasa M");
         var id = await AddAsync(table, api.Menu, 1, 100, isMenu: true);
         var group = (await api.Get($"bill/menu-option-groups/{id}")).Single();
         Assert.Equal(("ApiBurger", 8801, 8811), ((string)group["productName"], (int)group["productGroupID"], (int)group["parentProductID"]));
@@ -85,7 +85,7 @@ public class BillTests(ApiFixture api)
     [Fact]
     public async Task TheOrderIsMarkedPrintedOrNotAndTheBillCancelled()
     {
-        var table = ApiFixture.Table("ApiMasa P");
+        var table = TestDb.Table("ApiMasa P");
         await AddAsync(table, api.Kola, 1, 25);
         var billNr = await BillNrAsync(table);
 
@@ -102,7 +102,7 @@ public class BillTests(ApiFixture api)
     [Fact]
     public async Task MessagesAreSentToABillAndReadBack()
     {
-        var table = ApiFixture.Table("ApiMasa Msg");
+        var table = TestDb.Table("ApiMasa Msg");
         await AddAsync(table, api.Kola, 1, 25);
         var billNr = await BillNrAsync(table);
         var content = Convert.ToBase64String(Encoding.UTF8.GetBytes("Su getir"));
@@ -116,7 +116,7 @@ public class BillTests(ApiFixture api)
     [Fact]
     public async Task AFullPaymentClosesTheBillAndFreesTheTable()
     {
-        var table = ApiFixture.Table("ApiMasa Pay");
+        var table = TestDb.Table("ApiMasa Pay");
         Assert.Equal(400, (await api.Call("POST", "payment/create", new { tableID = table, amount = 0, isCash = true })).Status);
         await AddAsync(table, api.Kola, 2, 20);
 
@@ -132,7 +132,7 @@ public class BillTests(ApiFixture api)
     [Fact]
     public async Task TheCachedTableListShowsANewBillWithinSeconds()
     {
-        var table = ApiFixture.Table("ApiMasa C");
+        var table = TestDb.Table("ApiMasa C");
         await AddAsync(table, api.Kola, 1, 25);
         var billNr = await BillNrAsync(table);
 

@@ -19,9 +19,6 @@ public class BillTests : IDisposable
 
     public void Dispose() => _db.Dispose();
 
-    internal static int NewTable(string name) =>
-        TestDb.Restaurant<int>("INSERT INTO RestaurantMasalar (MasaAdi, Tip) VALUES (@name, 'M') RETURNING ID", new { name });
-
     internal static BillItem Line(int tableID, int productID, decimal quantity, decimal price, string billNr = null) => new()
     {
         TableID = tableID, BillNr = billNr, ProductID = productID, ProductCode = "P" + productID, ProductName = "Ürün " + productID,
@@ -43,7 +40,7 @@ public class BillTests : IDisposable
     public async Task FirstLineOpensTheBillAndEachChangeToALineRecalculatesIt()
     {
         DefaultCustomer("C-PESIN", "Peşin Müşteri");
-        var table = NewTable("Bill lines");
+        var table = TestDb.Table("Bill lines");
 
         var id = await _bills.AddItemAsync(Line(table, 501, 2, 10));
         var header = await _bills.GetHeaderAsync(table);
@@ -93,8 +90,8 @@ public class BillTests : IDisposable
     [Fact]
     public async Task TransferInPartKeepsTheBillAndInFullClosesItWithItsPayments()
     {
-        var from = NewTable("Transfer from");
-        var to = NewTable("Transfer to");
+        var from = TestDb.Table("Transfer from");
+        var to = TestDb.Table("Transfer to");
         var x = await _bills.AddItemAsync(Line(from, 601, 3, 10));
         var y = await _bills.AddItemAsync(Line(from, 602, 1, 5));
 
@@ -126,7 +123,7 @@ public class BillTests : IDisposable
     [Fact]
     public async Task AChosenMenuOptionReplacesItsComponentAndSendsTheMenuToTheKitchenAgain()
     {
-        var table = NewTable("Menu");
+        var table = TestDb.Table("Menu");
         var stock = TestDb.Restaurant<int>("INSERT INTO Stoklar (StokKod, StokIsim, Menu) VALUES ('MENU-1', 'Burger Menü', 1) RETURNING StokID");
         TestDb.Restaurant("INSERT INTO StokFiyatlar (StokID, BirimKodu, Tip, Tutar) VALUES (@stock, 'AD', 'S', 100)", new { stock });
         TestDb.Restaurant(@"INSERT INTO RestaurantUrunGrubuKalem (UrunGrupID, StokID, AnaStok, StokIsim, Birim, Miktar) VALUES
@@ -165,7 +162,7 @@ public class BillTests : IDisposable
     [Fact]
     public async Task CancelDeletesEveryLineAndClosesTheBillAsCancelled()
     {
-        var table = NewTable("Cancel");
+        var table = TestDb.Table("Cancel");
         await _bills.AddItemAsync(Line(table, 801, 2, 10));
         await _bills.AddItemAsync(Line(table, 802, 1, 7));
         var billNr = (await _bills.GetHeaderAsync(table)).BillNr;
@@ -184,7 +181,7 @@ public class BillTests : IDisposable
         var customer = DefaultCustomer("C-ODEME", "Ödeme Müşterisi");
         var card = TestDb.Restaurant<int>("INSERT INTO BankaHesaplari (HesapKodu, HesapAdi, HesapTuru) VALUES ('POS-1', 'Ziraat POS', 'KrediKarti') RETURNING ID");
         TestDb.Restaurant("INSERT INTO BankaHesaplari (HesapKodu, HesapAdi, HesapTuru) VALUES ('VADESIZ', 'Vadesiz', 'Banka')");
-        var table = NewTable("Payment");
+        var table = TestDb.Table("Payment");
         await _bills.AddItemAsync(Line(table, 901, 5, 10));
         var payments = new PaymentService(_db.Connection);
         var customers = new CustomerService(_db.Connection);
@@ -202,8 +199,10 @@ public class BillTests : IDisposable
         var open = await _bills.GetHeaderAsync(table);
         Assert.Equal((50m, 30m), (open.Total, open.Remaining));
 
-        var account = (await payments.GetCreditCardAccountsAsync()).Single();
-        Assert.Equal((card, "POS-1", "Ziraat POS"), (account.ID, account.Code, account.Name));
+        var accounts = (await payments.GetCreditCardAccountsAsync()).ToList();
+        var account = accounts.Single(a => a.ID == card);
+        Assert.Equal(("POS-1", "Ziraat POS"), (account.Code, account.Name));
+        Assert.DoesNotContain(accounts, a => a.Code == "VADESIZ");
         await PayAsync(new PaymentInfo { PaymentType = PaymentType.CreditCard, Amount = 30, CreditCardID = account.ID });
 
         Assert.Null(await _bills.GetHeaderAsync(table));

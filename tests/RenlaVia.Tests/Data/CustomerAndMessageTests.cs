@@ -45,7 +45,7 @@ public class CustomerAndMessageTests : IDisposable
     [Fact]
     public async Task AMessageComesBackAsSentAndMarksItsTable()
     {
-        var table = BillTests.NewTable("Messages");
+        var table = TestDb.Table("Messages");
         var bills = new BillService(_db.Connection);
         await bills.AddItemAsync(BillTests.Line(table, 401, 1, 5));
         var billNr = (await bills.GetHeaderAsync(table)).BillNr;

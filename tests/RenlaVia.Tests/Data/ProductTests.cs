@@ -58,7 +58,7 @@ public class ProductTests : IDisposable
     public async Task ProductListsShowStockLessWhatOpenBillsHoldOnlyToThoseAllowed()
     {
         TestDb.Flap("INSERT INTO MobilYetkiler (KullaniciAdi, MiktarGorebilsin) VALUES ('stokcu', 1)");
-        var table = BillTests.NewTable("Products");
+        var table = TestDb.Table("Products");
         await new BillService(_db.Connection).AddItemAsync(BillTests.Line(table, _tea, 3, 15));
 
         var byGroup = (await _products.GetByGroupAsync(_group, "stokcu", "RESTAURANT")).ToList();

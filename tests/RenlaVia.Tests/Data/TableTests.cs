@@ -23,8 +23,8 @@ public class TableTests : IDisposable
     public async Task TablesShowTheirOpenBillAndSearchFindsThemIgnoringCaseAndAccents()
     {
         var group = TestDb.Restaurant<int>("INSERT INTO GrupKodlari (Tur, GrupKod, GrupIsim) VALUES ('RestaurantMasaKategori', 'Bahçe', 'Bahçe masaları') RETURNING GrupKodID");
-        var free = TestDb.Restaurant<int>("INSERT INTO RestaurantMasalar (MasaAdi, GrupKodID) VALUES ('Bahçe Ö1', @group) RETURNING ID", new { group });
-        var busy = TestDb.Restaurant<int>("INSERT INTO RestaurantMasalar (MasaAdi, GrupKodID) VALUES ('Bahçe Ö2', @group) RETURNING ID", new { group });
+        var free = TestDb.Table("Bahçe Ö1", group);
+        var busy = TestDb.Table("Bahçe Ö2", group);
         var bills = new BillService(_db.Connection);
         await bills.AddItemAsync(BillTests.Line(busy, 301, 2, 12.5m));
         var billNr = (await bills.GetHeaderAsync(busy)).BillNr;

@@ -10,7 +10,7 @@ namespace RenlaVia.Tests.Erp;
 /// <summary>Per-user settings kept in the restaurant database: grid layouts, heights, required fields.</summary>
 public class AyarTests
 {
-    static long Rows(string where) => Convert.ToInt64(ErpDb.Scalar("select count(*) from Belgeler where " + where));
+    static long Rows(string where) => TestDb.Restaurant<long>("select count(*) from Belgeler where " + where);
 
     [Fact]
     public void GridLayoutIsSavedRestoredAndDeleted()
@@ -47,7 +47,7 @@ public class AyarTests
     [Fact]
     public void HeightIs70UntilOneIsSavedAndThenTheLastSaved()
     {
-        ErpDb.Exec("DELETE FROM Belgeler WHERE BelgeTuru = 'FrmFatura'");
+        TestDb.Restaurant("DELETE FROM Belgeler WHERE BelgeTuru = 'FrmFatura'");
         using var c = ErpDb.Open();
         var cmd = new SqlCommand("", c);
         Assert.Equal(70, KaydetYukseklikAyari.KaydetYukseklikAyariYukle("FrmFatura", "Fatura", cmd, 7));
@@ -61,7 +61,7 @@ public class AyarTests
     [Fact]
     public void RequiredFieldCheckFailsOnAnEmptyFieldAndPassesWhenFilled()
     {
-        ErpDb.Exec("INSERT INTO ZorunluAlanlar (Modul, KontrolIsmi) VALUES ('Stok Kart Kaydı', 'txtStokKodu'), ('Stok Kart Kaydı', 'txtYok')");
+        TestDb.Restaurant("INSERT INTO ZorunluAlanlar (Modul, KontrolIsmi) VALUES ('Stok Kart Kaydı', 'txtStokKodu'), ('Stok Kart Kaydı', 'txtYok')");
         using var c = ErpDb.Open();
         var cmd = new SqlCommand("", c);
         using var form = new Form();

@@ -102,7 +102,7 @@ public class FrmSerbestRaporTests
         Assert.Same(report.rpsTutar, report.gvKayitlar.Columns["tutar"].ColumnEdit);
         Assert.Equal(2, report.gvKayitlar.GroupSummary.Count);
         Assert.Equal(-1, report.ID);
-        Assert.Equal(0L, Convert.ToInt64(ErpDb.Scalar("select count(*) from Hatalar where Form like '%FrmSerbestRapor%'")));
+        Assert.Equal(0L, TestDb.Restaurant<long>("select count(*) from Hatalar where Form like '%FrmSerbestRapor%'"));
     }
 
     [Fact]
@@ -116,7 +116,7 @@ public class FrmSerbestRaporTests
             AddConstraint(form, "adet", "Büyük", "2");
             var asked = ErpDb.Answer(() => ErpDb.BarItem(form, "barLargeButtonItem1").PerformClick(),
                 d => { ((FrmBilgiAl)d).Deger = "Elma satışları"; d.AcceptButton.PerformClick(); });
-            Assert.NotNull(asked);
+            Assert.Equal("Bilgi Al", asked);
             id = Convert.ToInt32(form.Tag);
             Assert.True(id > 0);
         }
@@ -134,11 +134,11 @@ public class FrmSerbestRaporTests
 
         again.LVToplamlar.SetSelected(1, false);
         Assert.Equal("Bilgilendirme", ErpDb.Answer(() => ErpDb.BarItem(again, "barLargeButtonItem1").PerformClick(), d => d.DialogResult = DialogResult.OK));
-        Assert.Equal("adet,", ErpDb.Scalar($"select Toplam from SerbestRapor where ID = {id}"));
-        Assert.Equal("Elma satışları", ErpDb.Scalar($"select RaporIsmi from SerbestRapor where ID = {id}"));
+        Assert.Equal("adet,", TestDb.Restaurant<string>($"select Toplam from SerbestRapor where ID = {id}"));
+        Assert.Equal("Elma satışları", TestDb.Restaurant<string>($"select RaporIsmi from SerbestRapor where ID = {id}"));
 
         ErpDb.Answer(() => ErpDb.BarItem(again, "btnRaporSil").PerformClick(), d => d.DialogResult = DialogResult.Yes);
-        Assert.Equal(true, ErpDb.Scalar($"select Silindi from SerbestRapor where ID = {id}"));
+        Assert.True(TestDb.Restaurant<bool>($"select Silindi from SerbestRapor where ID = {id}"));
         Assert.Equal(-1, Convert.ToInt32(again.Tag));
         Assert.Empty(list.DropDownItems);
     }

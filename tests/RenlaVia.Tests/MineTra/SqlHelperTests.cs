@@ -15,8 +15,8 @@ public class SqlHelperTests
     [Fact]
     public void RowsMapToObjectsAndDictionaries()
     {
-        ErpDb.Exec("DROP TABLE IF EXISTS mt_kisi; CREATE TABLE mt_kisi (ID int, Ad varchar(50), Tutar numeric(18,2))");
-        using var c = new Microsoft.Data.SqlClient.SqlConnection(ErpDb.Restaurant);
+        TestDb.Restaurant("DROP TABLE IF EXISTS mt_kisi; CREATE TABLE mt_kisi (ID int, Ad varchar(50), Tutar numeric(18,2))");
+        using var c = new Microsoft.Data.SqlClient.SqlConnection(TestDb.RestaurantConnection);
         Assert.Equal(2, c.ExecSql("insert into mt_kisi (ID, Ad, Tutar) values (1, 'Ayşe', 12.50), (2, 'Can', null)"));
         var kisiler = c.Select<Kisi>("select ID, Ad, Tutar from mt_kisi order by ID").ToList();
         Assert.Equal(new[] { "Ayşe", "Can" }, kisiler.Select(k => k.Ad));
@@ -36,7 +36,7 @@ public class SqlHelperTests
     [Fact]
     public void ExecSqlRollsBackItsOwnTransactionOnError()
     {
-        ErpDb.Exec("DROP TABLE IF EXISTS mt_hareket; CREATE TABLE mt_hareket (ID int PRIMARY KEY, Tutar numeric(18,2))");
+        TestDb.Restaurant("DROP TABLE IF EXISTS mt_hareket; CREATE TABLE mt_hareket (ID int PRIMARY KEY, Tutar numeric(18,2))");
         using var c = ErpDb.Open();
         c.ExecSql("insert into mt_hareket values (1, 10)");
         Assert.ThrowsAny<Exception>(() => c.ExecSql("insert into mt_hareket values (2, 20); insert into mt_hareket values (1, 30)", true));
@@ -50,7 +50,7 @@ public class SqlHelperTests
     public void GetDbStatusTellsAMissingRecordFromAFailingQuery()
     {
         var applied = Guid.NewGuid();
-        ErpDb.Exec($"INSERT INTO Z_DB_STATUS (ID, Code, Status, AppliedOn, AppliedToVersion, Disabled) VALUES ('{applied}', 'K-7', 'OK', '2024-05-01 10:00', '3.1', false)");
+        TestDb.Restaurant($"INSERT INTO Z_DB_STATUS (ID, Code, Status, AppliedOn, AppliedToVersion, Disabled) VALUES ('{applied}', 'K-7', 'OK', '2024-05-01 10:00', '3.1', false)");
         using var c = ErpDb.Open();
         var status = c.GetDbStatus(applied.ToString());
         Assert.Equal(applied, status.ID);
@@ -63,7 +63,7 @@ public class SqlHelperTests
         Assert.Null(yeni.ID);
         Assert.Equal(code, yeni.Code);
 
-        using var flap = ErpDb.Open(ErpDb.Flap);
+        using var flap = ErpDb.Open(TestDb.FlapConnection);
         Assert.Null(flap.GetDbStatus(code));
     }
 }

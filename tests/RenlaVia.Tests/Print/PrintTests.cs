@@ -79,7 +79,8 @@ public class PrintTests : IAsyncLifetime
         Assert.True(TestDb.Restaurant<bool>("SELECT Yazdirildi FROM RestaurantAdisyonUst WHERE MasaID = @table", new { table }));
     }
 
-    [Fact]
+    // the client waits on the helper's pipe with no time limit of its own
+    [Fact(Timeout = 60000)]
     public async Task HelperAnswersAnUnknownDesignWithItsError()
     {
         Assert.Equal("Geçersiz tasarım: XYZ", await PrintServiceClient.PrintAsync(table, billNr, "", "XYZ", false));
