@@ -44,9 +44,7 @@ load() {
     for f in "$@"; do printf '\\set src `cat %q`\nINSERT INTO sqlstandin_names VALUES (:'"'"'src'"'"');\n' "$f"; done
   } | psql "${args[@]}" -f -
 }
-scripts=("$here/restaurant.sql")
-for f in minetra.sql printing.sql; do if [ -f "$here/$f" ]; then scripts+=("$here/$f"); fi; done
-load RESTAURANT "${scripts[@]}"
+load RESTAURANT "$here/restaurant.sql" "$here/minetra.sql"
 load FLAP "$here/flap.sql"
 # master (PostgreSQL's own database) lists the databases through sys.databases
 psql -d postgres -f "$here/tsql.sql"
