@@ -113,9 +113,9 @@ public class TableController : BaseController
     {
         // A null name is turned into an ArgumentException, which the handler below maps to 400
         // along with any ArgumentException from CreateVirtualAsync.
-        var name = request.Name ?? throw new ArgumentException("Name");
         try
         {
+            var name = request.Name ?? throw new ArgumentException("Name");
             var id = await _tables.CreateVirtualAsync(name);
             // Runs only after the insert succeeds, so other clients are told of the new table.
             await _db.Connection.NotifyUpdatesAsync();

@@ -51,6 +51,7 @@ public class LookupTests(ApiFixture api)
     {
         var id = (int)await api.Json("POST", "table/create-virtual", new { name = "ApiPaket" });
         Assert.Equal(400, (await api.Call("POST", "table/create-virtual", new { name = "ApiPaket" })).Status);
+        Assert.Equal(400, (await api.Call("POST", "table/create-virtual", new { })).Status);
 
         Assert.Equal(id, (int)(await api.Get("table/search/apipak"))["result"].Single()["id"]);
         for (var i = 0; i < 30 && !Names((await api.Get("table/virtual"))["result"]).Contains("ApiPaket"); i++) await Task.Delay(100);
