@@ -18,15 +18,16 @@ install_missing() {
 }
 
 # The stand-ins the tests and the server need: the SQL Server stand-in's PostgreSQL, the printers' CUPS.
+# The tests begin from fresh databases (start_stand_ins fresh); the server keeps the ones it finds.
 start_stand_ins() {
-  if [ -f stubs/db/start.sh ]; then bash stubs/db/start.sh; fi
+  if [ -f stubs/db/start.sh ]; then bash stubs/db/start.sh "${1:-}"; fi
   if [ -f stubs/printers/start.sh ]; then bash stubs/printers/start.sh; fi
 }
 
 case "${1:-}" in
   test)
     install_missing
-    start_stand_ins
+    start_stand_ins fresh
     dotnet build RenlaVia.sln -c Release -nologo -v q
     results=$(mktemp -d)
     set +e

@@ -1,7 +1,9 @@
 #!/usr/bin/env bash
-# Stand-in for SQL Server: starts PostgreSQL 15 on 127.0.0.1 and (re)creates the databases RESTAURANT and FLAP from the scripts beside this file.
+# Stand-in for SQL Server: starts PostgreSQL 15 on 127.0.0.1 and creates the databases RESTAURANT and FLAP from the scripts beside this file
+# where they are missing; databases that exist keep their rows. `start.sh fresh` (the tests) drops and recreates them.
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
+fresh=${1:-}
 port=${SQLSTANDIN_PORT:-55433}
 data=${SQLSTANDIN_DATA:-/tmp/renlavia-pg}
 bin=/usr/lib/postgresql/15/bin
@@ -27,16 +29,15 @@ fi
 
 psql() { PGOPTIONS="-c client_min_messages=warning" "$bin/psql" -h 127.0.0.1 -p "$port" -U postgres -X -q -v ON_ERROR_STOP=1 "$@"; }
 psql -d postgres <<'SQL'
-DROP DATABASE IF EXISTS "RESTAURANT" WITH (FORCE);
-DROP DATABASE IF EXISTS "FLAP" WITH (FORCE);
-CREATE DATABASE "RESTAURANT";
-CREATE DATABASE "FLAP";
 DO $$ BEGIN IF NOT EXISTS (SELECT FROM pg_roles WHERE rolname = 'sa') THEN CREATE ROLE sa SUPERUSER LOGIN; END IF; END $$;
 SQL
 
 # each database: the T-SQL emulation, its scripts, and their text in sqlstandin_names (the library reads names' spelling from it)
 load() {
   local db=$1; shift
+  if [ "$fresh" = fresh ]; then psql -d postgres -c "DROP DATABASE IF EXISTS \"$db\" WITH (FORCE)"; fi
+  if [ -n "$(psql -d postgres -tAc "SELECT 1 FROM pg_database WHERE datname = '$db'")" ]; then return; fi
+  psql -d postgres -c "CREATE DATABASE \"$db\""
   local args=(-d "$db" -f "$here/tsql.sql") f
   for f in "$@"; do args+=(-f "$f"); done
   {
