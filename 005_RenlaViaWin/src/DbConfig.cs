@@ -42,6 +42,8 @@ namespace RenlaVia.Win
                 initialSettings.User = dbConfig.txtUser.Text;
                 initialSettings.Password = dbConfig.txtPassword.Text;
                 initialSettings.Trusted = dbConfig.radioWindows.Checked;
+                initialSettings.UpdateConnectionString();
+                initialSettings.UpdateDisplayedConnectionString();
 
                 return initialSettings;
             }

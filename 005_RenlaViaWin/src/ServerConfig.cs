@@ -172,7 +172,8 @@ namespace RenlaVia.Win
 
 		private void btnToggleService_Click(object sender, EventArgs e)
 		{
-			if (Settings.Instance.SysDbSettings.IsEmpty || Settings.Instance.DbSettings.IsEmpty)
+			// Only a start needs the databases: a service started on load without them can still be stopped.
+			if (!_isRunning && (Settings.Instance.SysDbSettings.IsEmpty || Settings.Instance.DbSettings.IsEmpty))
 			{
 				MessageBox.Show("Servisi başlatmak için veritabanı ayarlarını tamamlayın.");
 
@@ -620,11 +621,10 @@ namespace RenlaVia.Win
 			permissionsGroup.Text = selected ? $"Yetkiler ({userList.Items[userList.SelectedIndex]})" : "Yetkiler";
 
 			btnCopyPermissions.Visible = selected;
-			// Visibility is set again two lines down, and that last rule wins: the button shows
-			// only for real users (index > 0).
+			// The default entry (index 0) copies its permissions to every user; a user copies
+			// them from the default.
 			btnCopyPermissions.Text =
 				userList.SelectedIndex == 0 ? "Tüm Kullanıcılara Kopyala" : "Varsayılandan Kopyala";
-			btnCopyPermissions.Visible = userList.SelectedIndex > 0;
 
 			await LoadPermissionsAsync().ConfigureAwait(false);
 		}
@@ -792,11 +792,12 @@ namespace RenlaVia.Win
 		/// <summary>
 		/// Restarts CacheUpdateService by stopping it and then starting it. The semaphore keeps two
 		/// restarts from interleaving. This returns quietly when RestApi.Services is null or has no
-		/// such service.
+		/// such service. The window's thread may be blocked on it (SetChecked), so nothing here resumes
+		/// on that thread: the stop and the start run on the thread pool, and with them the service's loop.
 		/// </summary>
 		private async Task ReloadCache()
 		{
-			await _reloadSemaphore.WaitAsync();
+			await _reloadSemaphore.WaitAsync().ConfigureAwait(false);
 
 			try
 			{
@@ -806,8 +807,8 @@ namespace RenlaVia.Win
 					return;
 				}
 
-				await cacheService.StopAsync(CancellationToken.None);
-				await cacheService.StartAsync(CancellationToken.None);
+				await Task.Run(() => cacheService.StopAsync(CancellationToken.None)).ConfigureAwait(false);
+				await Task.Run(() => cacheService.StartAsync(CancellationToken.None)).ConfigureAwait(false);
 			}
 			finally
 			{

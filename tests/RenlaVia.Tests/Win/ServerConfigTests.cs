@@ -61,6 +61,29 @@ public class ServerConfigTests : IDisposable
 
     private static T C<T>(Form form, string name) => Get<T>(form, name);
 
+    /// <summary>The window as the program shows it: loading starts the service and sends it to the tray, whose
+    /// menu item brings it back on the tab given.</summary>
+    private ServerConfig Shown(string page = "pageSettings")
+    {
+        var form = Call(() => { var f = new ServerConfig(); f.Show(); return f; });
+        _forms.Add(form);
+        Until(() => Get<bool>(form, "_isRunning"), "service started");
+        Call(() =>
+        {
+            C<ToolStripMenuItem>(form, "ShowForm").PerformClick();
+            C<TabControl>(form, "tab").SelectedTab = C<TabPage>(form, page);
+        });
+        return form;
+    }
+
+    /// <summary>Clicks the button as a user can: only while it is visible and enabled.</summary>
+    private static void Press(Form form, string button) => Call(() =>
+    {
+        var b = C<Button>(form, button);
+        Assert.True(b.Visible && b.Enabled, button + " cannot be pressed");
+        b.PerformClick();
+    });
+
     private static MobilePermissions Permissions(string user)
     {
         using var db = new FlapDb();
@@ -78,10 +101,8 @@ public class ServerConfigTests : IDisposable
     public void LoadsSettingsStartsTheServiceForThePhonesAndStopsIt()
     {
         var logged = File.Exists("Flap3Log.txt") ? File.ReadAllLines("Flap3Log.txt").Length : 0;
-        var form = Call(() => { var f = new ServerConfig(); f.Show(); return f; });
-        _forms.Add(form);
+        var form = Shown();
 
-        Until(() => Get<bool>(form, "_isRunning"), "service started");
         Assert.Contains("Database=RESTAURANT", Call(() => C<TextBox>(form, "txtConnectionString").Text));
         Assert.Contains("Database=FLAP", Call(() => C<TextBox>(form, "txtSysConnectionString").Text));
         Assert.Equal("5045", Call(() => C<ComboBox>(form, "cmbLocalPort").Text));
@@ -91,7 +112,7 @@ public class ServerConfigTests : IDisposable
         Assert.Contains(File.ReadAllLines("Flap3Log.txt").Skip(logged), l => l.Contains("Lisans çözülemedi"));
         Assert.Contains("Uygulama hazır.", Call(() => C<RichTextBox>(form, "txtLog").Text));
 
-        Click(form, "btnToggleService_Click");
+        Press(form, "btnToggleService");
 
         Until(() => !Get<bool>(form, "_isRunning"), "service stopped");
         Assert.Equal(("Durduruldu", "Başlat"), Call(() => (C<Label>(form, "lblStatus").Text, C<Button>(form, "btnToggleService").Text)));
@@ -99,29 +120,57 @@ public class ServerConfigTests : IDisposable
     }
 
     [Fact]
-    public void DatabaseDialogReturnsTheEditedSettingsAndNothingWhenCancelled()
+    public void OnAFreshInstallTheServiceStopsAndRunsOnTheDatabasesTheDialogsSet()
     {
-        var form = Window();
+        Settings.Instance.DbSettings = new();
+        Settings.Instance.SysDbSettings = new();
+        Settings.Instance.SaveChanges();
+        var form = Shown();
 
-        Dialog(() => Run(form, "btnDbConfig_Click", null, EventArgs.Empty), dialog =>
+        Press(form, "btnToggleService");
+        Until(() => !Get<bool>(form, "_isRunning"), "service stopped");
+        var port = new System.Net.Sockets.TcpListener(IPAddress.Any, 5045);
+        port.Start();
+        port.Stop();
+
+        Dialog(() => Press(form, "btnDbConfig"), dialog =>
         {
+            C<ComboBox>(dialog, "cmbServer").Text = ".";
             C<RadioButton>(dialog, "radioSqlServer").Checked = true;
             C<TextBox>(dialog, "txtUser").Text = "sa";
             C<TextBox>(dialog, "txtPassword").Text = "gizli";
+            C<ComboBox>(dialog, "cmbDb").Text = "RESTAURANT";
+            C<Button>(dialog, "btnOk").PerformClick();
+        });
+        Dialog(() => Press(form, "btnSysDbConfig"), dialog =>
+        {
+            C<ComboBox>(dialog, "cmbServer").Text = ".";
             C<ComboBox>(dialog, "cmbDb").Text = "FLAP";
             C<Button>(dialog, "btnOk").PerformClick();
         });
         var edited = Settings.Instance.DbSettings;
-        Dialog(() => Run(form, "btnDbConfig_Click", null, EventArgs.Empty), dialog =>
+        Dialog(() => Press(form, "btnDbConfig"), dialog =>
         {
             C<ComboBox>(dialog, "cmbDb").Text = "YOK";
             C<Button>(dialog, "btnCancel").PerformClick();
         });
 
         Assert.Same(edited, Settings.Instance.DbSettings);
+        var shown = Call(() => C<TextBox>(form, "txtConnectionString").Text);
+        Assert.Contains("Database=RESTAURANT", shown);
+        Assert.Contains("Password=*****", shown);
+        Assert.DoesNotContain("gizli", shown);
+        Assert.Contains("Database=FLAP", Call(() => C<TextBox>(form, "txtSysConnectionString").Text));
+        Press(form, "btnToggleService");
+        Until(() => Get<bool>(form, "_isRunning"), "service started again");
+        // the phones' login reads FLAP, the table groups RESTAURANT
+        using var web = new WebClient();
+        web.Headers[HttpRequestHeader.Authorization] = "Bearer " + Newtonsoft.Json.Linq.JObject.Parse(Login(5045, "3141"))["accessToken"];
+        web.DownloadString("http://127.0.0.1:5045/api/table/groups");
+        Assert.Empty(Boxes());
         Settings.Load(SettingsPath);
         var saved = Settings.Instance.DbSettings;
-        Assert.Equal((".", "FLAP", false, "sa", "gizli"), (saved.Server, saved.Database, saved.Trusted, saved.User, saved.Password));
+        Assert.Equal((".", "RESTAURANT", false, "sa", "gizli"), (saved.Server, saved.Database, saved.Trusted, saved.User, saved.Password));
     }
 
     [Fact]
@@ -192,7 +241,7 @@ public class ServerConfigTests : IDisposable
             C<TextBox>(form, "txtUserName").Text = user;
             C<TextBox>(form, "txtPassword").Text = password;
         });
-        Click(form, "btnLogin_Click");
+        Press(form, "btnLogin");
     }
 
     /// <summary>Waits until the boxes show the expected state and the loads behind it are over.</summary>
@@ -213,9 +262,9 @@ public class ServerConfigTests : IDisposable
     }
 
     [Fact]
-    public void OnlyAdminLogsInAndLogsOut()
+    public void OnlyAdminLogsInAndLogsOutWhileTheServiceRuns()
     {
-        var form = Window();
+        var form = Shown("pagePermissions");
 
         LogIn(form, "Admin", "9876");
         Until(() => Boxes().Contains("Yalnızca yönetici yetkilendirme yapabilir."), "name refused");
@@ -228,8 +277,11 @@ public class ServerConfigTests : IDisposable
         Assert.Equal(Default, users[0]);
         Assert.Contains("ali", users);
         Assert.DoesNotContain("admin", users);
+        // choosing a user and logging out restart the running service's cache from the window's thread
+        Call(() => C<ListBox>(form, "userList").SelectedItem = "ali");
+        Shows(form, true, 7);
 
-        Click(form, "btnLogin_Click");
+        Press(form, "btnLogin");
 
         Assert.False(Get<bool>(form, "_loggedIn"));
         Assert.Equal((0, false, 0, "", true, "Giriş"), Call(() => (C<ListBox>(form, "userList").Items.Count,
@@ -241,7 +293,7 @@ public class ServerConfigTests : IDisposable
     [Fact]
     public void UsersPermissionsLoadAndTickedOnesAreStored()
     {
-        var form = LoggedIn(Window());
+        var form = LoggedIn(Shown("pagePermissions"));
 
         Call(() => C<ListBox>(form, "userList").SelectedItem = "ali");
         Shows(form, true, 7);
@@ -257,11 +309,12 @@ public class ServerConfigTests : IDisposable
     [Fact]
     public void PermissionsCopyFromTheDefaultToOneUserAndToAll()
     {
-        var form = LoggedIn(Window());
+        var form = LoggedIn(Shown("pagePermissions"));
 
         Call(() => C<ListBox>(form, "userList").SelectedItem = "ali");
         Shows(form, true, 7);
-        Click(form, "btnCopyPermissions_Click");
+        Assert.Equal("Varsayılandan Kopyala", Call(() => C<Button>(form, "btnCopyPermissions").Text));
+        Press(form, "btnCopyPermissions");
         Shows(form, true, 2, 6);
         var ali = Permissions("ali");
         Assert.Equal((true, true, false), (ali.AllowCollectPayment, ali.AllowOfferTreat, ali.AllowCancel));
@@ -269,7 +322,8 @@ public class ServerConfigTests : IDisposable
 
         Call(() => C<ListBox>(form, "userList").SelectedIndex = 0);
         Shows(form, true, 2, 6);
-        Click(form, "btnCopyPermissions_Click");
+        Assert.Equal("Tüm Kullanıcılara Kopyala", Call(() => C<Button>(form, "btnCopyPermissions").Text));
+        Press(form, "btnCopyPermissions");
 
         Until(() => Permissions("veli").AllowCollectPayment, "copied to all");
         var veli = Permissions("veli");

@@ -65,6 +65,7 @@ internal static class Ui
 
     public static T Call<T>(Func<T> f)
     {
+        if (!_marshal.InvokeRequired) return f();
         var result = _marshal.BeginInvoke(f);
         if (!result.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(30))) throw new TimeoutException("UI thread busy");
         return (T)_marshal.EndInvoke(result);
@@ -97,8 +98,6 @@ internal static class Ui
     /// <summary>Calls a private method (a handler: sender null, EventArgs.Empty) of the form.</summary>
     public static object Run(object o, string method, params object[] args) =>
         o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
-
-    public static void Click(object o, string handler) => Call(() => Run(o, handler, null, EventArgs.Empty));
 
     /// <summary>Drops what the disposed windows hooked into the static events (the code never unhooks).</summary>
     public static void Unhook(Type type, string @event) =>
