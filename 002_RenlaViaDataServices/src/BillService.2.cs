@@ -45,6 +45,7 @@ namespace RenlaVia.Data.Services
                  FROM dbo.RestaurantAdisyonKalem
                  WHERE MasaID = @MasaID
                    AND AdisyonNo = RU.AdisyonNo
+                   AND Silindi = 0
                    AND YazdirilanMiktar < Miktar) 
                 AS YazdirilacakKalemSayisi
             FROM RestaurantMasalar RM(NOLOCK)

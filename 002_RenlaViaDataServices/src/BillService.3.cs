@@ -48,8 +48,8 @@ namespace RenlaVia.Data.Services
         }
         /// <summary>
         /// Reads the last number from Parametreler and writes back that number plus one, for
-        /// example "1041" gives 1042. The read and the update are separate statements, so two
-        /// concurrent callers can get the same number.
+        /// example "1041" gives 1042. The update only takes when the stored number is still the one
+        /// read; otherwise another caller took it, and the next number is read again.
         /// </summary>
         private async Task<int> NextBillNrAsync()
         {
@@ -65,16 +65,17 @@ namespace RenlaVia.Data.Services
 
             int newNumber = int.Parse(d.Deger) + 1;
 
-            await tn.ExecuteAsync(@"
+            int updated = await tn.ExecuteAsync(@"
             UPDATE Parametreler SET Deger = @AdisyonNo
-            WHERE ParametreID = @ParametreID",
+            WHERE ParametreID = @ParametreID AND Deger = @Deger",
                 new
                 {
                     d.ParametreID,
+                    d.Deger,
                     AdisyonNo = newNumber.ToString()
                 });
 
-            return newNumber;
+            return updated == 0 ? await NextBillNrAsync() : newNumber;
         }
         /// <summary>
         /// Despite the parameter name, tableID is matched against the header row's ID column.

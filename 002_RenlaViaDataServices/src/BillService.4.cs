@@ -39,6 +39,7 @@ namespace RenlaVia.Data.Services
                     Birim,
                     RK.Miktar,
                     RK.OdenenMiktar,
+                    RK.Miktar - RK.OdenenMiktar OdenecekMiktar,
                     ISNULL((SELECT SUM(Miktar) 
                             FROM RestaurantOdemeKaydet(NOLOCK) 
                             WHERE RestaurantOdemeKaydet.KalemID = RK.ID), 0) OdenenMiktar2,

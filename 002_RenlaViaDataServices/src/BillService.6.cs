@@ -32,6 +32,8 @@ public partial class BillService
                     RK.StokIsim,
                     Birim,
                     RK.Miktar,
+                    RK.OdenenMiktar,
+                    RK.Miktar - RK.OdenenMiktar OdenecekMiktar,
                     RK.IndirimTutari,
                     RK.IndirimliTutar,
                     RK.CariIskontoTutari,

@@ -77,7 +77,7 @@ namespace RenlaVia.Data.Services
         {
             var customer = await _db.QueryFirstOrDefaultAsync(@"
             SELECT 
-	             C.CariID, C.CariKod, C.CariIsim, CariBakiye(C.CariID) AS Bakiye
+	             C.CariID, C.CariKod, C.CariIsim, dbo.CariBakiye(C.CariID) AS Bakiye
 	        FROM Cariler AS C(NOLOCK)
 	        WHERE C.CariKod = @CariKodu", new { CariKodu = customerCode });
 

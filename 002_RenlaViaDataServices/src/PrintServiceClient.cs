@@ -10,6 +10,7 @@ public static class PrintServiceClient
 {
     private static NamedPipeClientStream _client;
     private static bool _isServerStarted;
+    private static Process _server;
 
     public static bool TestPrint { get; set; }
     
@@ -51,14 +52,18 @@ public static class PrintServiceClient
 
     private static void EnsureServerIsRunning()
     {
-        // Once set, the flag skips the process check on later calls.
-        if (_isServerStarted) return;
+        // Once set, the flag skips the process check on later calls while that helper still runs;
+        // a helper that has exited is launched again, and its dead pipe is dropped.
+        if (_isServerStarted && !_server.HasExited) return;
+        _client?.Dispose();
+        _client = null;
 
         // Matched by process name without ".exe"; a running helper counts as started, so none is
         // launched.
         var instances = Process.GetProcessesByName("RenlaVia.Print");
         if (instances.Length > 0)
         {
+            _server = instances[0];
             _isServerStarted = true;
             return;
         }
@@ -72,7 +77,7 @@ public static class PrintServiceClient
 
         try
         {
-            Process.Start(startInfo);
+            _server = Process.Start(startInfo);
             _isServerStarted = true;
             Logger.Write("Yazdırma uygulaması yüklendi.");
         }
@@ -96,7 +101,8 @@ public static class PrintServiceClient
             PipeOptions.Asynchronous
         );
         
-        // With no timeout given, this waits until the helper's pipe server accepts the connection.
-        await _client.ConnectAsync();
+        // Waits up to five seconds for the helper's pipe server to accept the connection, then
+        // throws a TimeoutException.
+        await _client.ConnectAsync(5000);
     }
 }

@@ -28,10 +28,10 @@ namespace RenlaVia.Data.Services
                     {
                         // OlcuBirimi is read as "name / price". E.g. "Large / 12.50" gives Name
                         // "Large" and Price 12.50. A null OlcuBirimi gives a null name and price
-                        // 0.
+                        // 0, and one without '/' is a name with price 0.
                         var measures = ((string)r.OlcuBirimi)?.Split('/').Select(i => i.Trim()).ToArray();
                         var name = measures?[0];
-                        var priceText = measures?[1] ?? "0";
+                        var priceText = measures?.Length > 1 ? measures[1] : "0";
                         // Invariant culture makes '.' the decimal separator whatever the server
                         // culture is. The display string below uses the current culture.
                         var price = decimal.Parse(priceText, System.Globalization.CultureInfo.InvariantCulture);

@@ -171,13 +171,13 @@ namespace RenlaVia.Data.Services
                 new { MasaAdi = name, Gecici = true, Tip = "S" }
             );
 
-            // This lookup has no Silindi filter and no ordering, so with deleted duplicates of the
-            // same name, any one of the matching IDs can come back.
+            // Deleted tables of the same name are left out, as in the check above, so the new
+            // row's ID comes back.
             return await ty.QuerySingleAsync<int>(
                 @"
             SELECT TOP(1) ID 
             FROM [dbo].[RestaurantMasalar] 
-            WHERE MasaAdi = @MasaAdi AND Gecici = 1 AND Tip = 'S'",
+            WHERE MasaAdi = @MasaAdi AND Gecici = 1 AND Tip = 'S' AND Silindi = 0",
                 new { MasaAdi = name }
             );
         }

@@ -48,7 +48,8 @@ public class BillTests : IDisposable
         Assert.Equal(("C-PESIN", "Peşin Müşteri", 20m), (header.CustomerCode, header.CustomerName, header.Total));
         // the same unprinted product joins the line; the menu-free line is one line
         Assert.Equal(id, await _bills.AddItemAsync(Line(table, 501, 1, 10, header.BillNr)));
-        Assert.Equal(3m, (await ItemAsync(table, id)).Quantity);
+        var joined = await ItemAsync(table, id);
+        Assert.Equal((3m, 0m, 3m), (joined.Quantity, joined.PaidAmount, joined.OutstandingAmount));
 
         await _bills.UpdateItemPriceAsync(id, 12);
         Assert.Equal(36m, (await _bills.GetHeaderAsync(table)).Total);

@@ -55,5 +55,12 @@ public class TableTests : IDisposable
         var table = (await _tables.GetAllAsync()).Single(t => t.ID == id);
         Assert.Equal(("Paket 7", "S", "Sanal", false), (table.Name, table.Type, table.GroupName, table.Occupied));
         await Assert.ThrowsAsync<ArgumentException>(() => _tables.CreateVirtualAsync("Paket 7"));
+
+        // closing its bill deletes it; the name then makes a new table
+        var bills = new BillService(_db.Connection);
+        await bills.AddItemAsync(BillTests.Line(id, 701, 1, 10));
+        await bills.CancelBillAsync(id, (await bills.GetHeaderAsync(id)).BillNr, "ayse", "teslim edildi");
+        var again = await _tables.CreateVirtualAsync("Paket 7");
+        Assert.Contains(await _tables.GetAllAsync(), t => t.ID == again && t.Name == "Paket 7");
     }
 }

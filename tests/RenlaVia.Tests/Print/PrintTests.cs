@@ -79,10 +79,14 @@ public class PrintTests : IAsyncLifetime
         Assert.True(TestDb.Restaurant<bool>("SELECT Yazdirildi FROM RestaurantAdisyonUst WHERE MasaID = @table", new { table }));
     }
 
-    // the client waits on the helper's pipe with no time limit of its own
     [Fact(Timeout = 60000)]
     public async Task HelperAnswersAnUnknownDesignWithItsError()
     {
+        Assert.Equal("Geçersiz tasarım: XYZ", await PrintServiceClient.PrintAsync(table, billNr, "", "XYZ", false));
+        // a helper that has gone is started again
+        Run("pkill", "-KILL -f RenlaVia.Print.exe");
+        for (int i = 0; i < 50 && Run("pgrep", "-f RenlaVia.Print.exe") != ""; i++)
+            await Task.Delay(100);
         Assert.Equal("Geçersiz tasarım: XYZ", await PrintServiceClient.PrintAsync(table, billNr, "", "XYZ", false));
     }
 
