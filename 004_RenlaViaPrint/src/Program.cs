@@ -1,6 +1,7 @@
 using RenlaVia.External.Shared;
 using MineTra;
 using System;
+using System.IO;
 using System.IO.Pipes;
 using System.Text;
 using System.Threading.Tasks;
@@ -32,12 +33,17 @@ namespace RenlaVia.Print
                         await server.WaitForConnectionAsync();
                         Log("Bağlantı yapıldı.");
 
+                        var received = new MemoryStream();
                         while (server.IsConnected)
                         {
                             byte[] buffer = new byte[512];
                             int bytesRead = await server.ReadAsync(buffer, 0, buffer.Length);
                             if (bytesRead == 0) break; // the client has gone (Mono keeps IsConnected true)
-                            string receivedJson = Encoding.UTF8.GetString(buffer, 0, bytesRead);
+                            // A job longer than the buffer, or sent in parts, is read on until its last field (Test) is whole.
+                            received.Write(buffer, 0, bytesRead);
+                            string receivedJson = Encoding.UTF8.GetString(received.ToArray());
+                            if (receivedJson.Split('|').Length < 7 || !receivedJson.EndsWith("True") && !receivedJson.EndsWith("False")) continue;
+                            received.SetLength(0);
 
                             if (!string.IsNullOrWhiteSpace(receivedJson))
                             {
@@ -80,11 +86,12 @@ namespace RenlaVia.Print
         private static string Print(PrintInfo printInfo)
         {
             YKUtilss.TestPrint = printInfo.Test;
-            var connection = new SqlConnection(printInfo.ConnectionString);
-            var cmd = new SqlCommand { Connection = connection };
-            connection.Open();
+            SqlConnection connection = null;
             try
             {
+                connection = new SqlConnection(printInfo.ConnectionString);
+                var cmd = new SqlCommand { Connection = connection };
+                connection.Open();
                 switch (printInfo.DesignCode)
                 {
                     case "BILL":
@@ -106,7 +113,7 @@ namespace RenlaVia.Print
             }
             finally
             {
-                connection.Close();
+                connection?.Close();
                 Log("Tamamlandı.");
             }
         }

@@ -6,6 +6,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using RenlaVia.Api;
 using RenlaVia.Data.Services;
+using RenlaVia.Shared.Services;
 
 namespace RenlaVia.Tests.Print;
 
@@ -80,13 +81,24 @@ public class PrintTests : IAsyncLifetime
     }
 
     [Fact(Timeout = 60000)]
-    public async Task HelperAnswersAnUnknownDesignWithItsError()
+    public async Task HelperAnswersEachJobWithItsErrorAndIsStartedAgainWhenGone()
     {
         Assert.Equal("Geçersiz tasarım: XYZ", await PrintServiceClient.PrintAsync(table, billNr, "", "XYZ", false));
         // a helper that has gone is started again
         Run("pkill", "-KILL -f RenlaVia.Print.exe");
         for (int i = 0; i < 50 && Run("pgrep", "-f RenlaVia.Print.exe") != ""; i++)
             await Task.Delay(100);
+        Assert.Equal("Geçersiz tasarım: XYZ", await PrintServiceClient.PrintAsync(table, billNr, "", "XYZ", false));
+
+        // a job longer than the helper's buffer (a SQL login with a long password) is read whole
+        Settings.Instance.DbSettings = new DbSettings { Server = ".", Database = "RESTAURANT", User = "postgres", Password = string.Concat(Enumerable.Repeat("Uzun-Parola-", 40)) };
+        Settings.Instance.DbSettings.UpdateConnectionString();
+        Assert.Equal("Geçersiz tasarım: XYZ", await PrintServiceClient.PrintAsync(table, billNr, "", "XYZ", false));
+        // a database that cannot be opened is answered with its error, and the helper goes on
+        Settings.Instance.DbSettings = new DbSettings { Server = ".", Database = "YOK", Trusted = true };
+        Settings.Instance.DbSettings.UpdateConnectionString();
+        Assert.Contains("\"YOK\"", await PrintServiceClient.PrintAsync(table, billNr, "", "XYZ", false));
+        TestDb.Use();
         Assert.Equal("Geçersiz tasarım: XYZ", await PrintServiceClient.PrintAsync(table, billNr, "", "XYZ", false));
     }
 
