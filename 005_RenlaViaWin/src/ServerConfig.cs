@@ -63,9 +63,10 @@ namespace RenlaVia.Win
 			txtLog.Text = "";
 			Logger.OnLog += (sender, log) =>
 			{
+				// Posted, not waited for: the window's thread may itself be waiting on the code that logs.
 				if (InvokeRequired)
 				{
-					this.Invoke(new EventHandler<string>((s, e) =>
+					this.BeginInvoke(new EventHandler<string>((s, e) =>
 					{
 						AddLog(e);
 					}), sender, log);
@@ -308,13 +309,13 @@ namespace RenlaVia.Win
 
 		private void ServerConfig_FormClosing(object sender, FormClosingEventArgs e)
 		{
-			if (_exiting)
+			if (_exiting || e.CloseReason == CloseReason.WindowsShutDown)
 			{
 				return;
 			}
 
 			// The close box only minimizes, and ServerConfig_Resize then hides the form. Only
-			// ExitApp sets _exiting, which lets the close go through.
+			// ExitApp, or a system shutdown or logoff, lets the close go through.
 			e.Cancel = true;
 			this.WindowState = FormWindowState.Minimized;
 		}
@@ -502,7 +503,6 @@ namespace RenlaVia.Win
 					chkIsMobileUser.Checked = _selectedPermissions.IsMobileUser;
 				}
 
-				chkIsMobileUser.Checked = _selectedPermissions.IsMobileUser;
 				SetChecked(0, _selectedPermissions.AllowCancelTable);
 				SetChecked(1, _selectedPermissions.AllowTransferTable);
 				SetChecked(2, _selectedPermissions.AllowCollectPayment);
@@ -545,11 +545,12 @@ namespace RenlaVia.Win
 				}
 
 				// Every SetChecked call also restarts the cache and blocks until it finishes, so
-				// one load restarts it twelve times. Any failure is swallowed here.
+				// one load restarts it twelve times. A failure is logged.
 				ReloadCache().ConfigureAwait(false).GetAwaiter().GetResult();
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				Logger.WriteException(ex);
 			}
 			finally
 			{
@@ -557,7 +558,7 @@ namespace RenlaVia.Win
 			}
 		}
 
-		private async void permissionsList_ItemCheck(object? sender, ItemCheckEventArgs e)
+		private void permissionsList_ItemCheck(object? sender, ItemCheckEventArgs e)
 		{
 			// LoadPermissionsUI sets this flag while it ticks items in code, so loading a user's
 			// values does not write them back to the database.
@@ -598,10 +599,11 @@ namespace RenlaVia.Win
 				using var sysDb = new FlapDb();
 				var permission = new MobilePermissionService(sysDb.Connection);
 
-				await permission.SetPermissionAsync(permissionKey,
+				// Waited for here, so that a failed save can still refuse the tick below.
+				permission.SetPermissionAsync(permissionKey,
 					e.NewValue == CheckState.Checked,
 					userList.Items[userList.SelectedIndex].ToString()
-				).ConfigureAwait(false);
+				).ConfigureAwait(false).GetAwaiter().GetResult();
 			}
 			catch (Exception ex)
 			{
@@ -755,9 +757,9 @@ namespace RenlaVia.Win
 
 				if (chkIsMobileUser.InvokeRequired)
 				{
-					chkIsMobileUser.Invoke(new Action(async () =>
+					chkIsMobileUser.Invoke(new Action(() =>
 					{
-						await SetIsMobileUser();
+						SetIsMobileUser().ConfigureAwait(false).GetAwaiter().GetResult();
 					}));
 				}
 				else
@@ -765,8 +767,15 @@ namespace RenlaVia.Win
 					SetIsMobileUser().ConfigureAwait(false).GetAwaiter().GetResult();
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				Logger.WriteException(ex);
+				MessageBox.Show(ex.Message);
+				// The box shows the stored value again; switching it back saves nothing.
+				chkIsMobileUser.CheckedChanged -= chkIsMobileUser_CheckedChanged;
+				chkIsMobileUser.Checked = !chkIsMobileUser.Checked;
+				permissionsList.Visible = chkIsMobileUser.Checked;
+				chkIsMobileUser.CheckedChanged += chkIsMobileUser_CheckedChanged;
 				return;
 			}
 			finally

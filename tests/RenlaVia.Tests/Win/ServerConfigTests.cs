@@ -304,6 +304,20 @@ public class ServerConfigTests : IDisposable
 
         var ali = Permissions("ali");
         Assert.Equal((true, true, false), (ali.AllowCancel, ali.AllowPrintCheck, ali.AllowCollectPayment));
+
+        // a restart of the cache that fails to load (the restaurant database is gone) leaves the window free
+        Settings.Instance.DbSettings = new DbSettings { Server = ".", Database = "YOK", Trusted = true };
+        Settings.Instance.DbSettings.UpdateConnectionString();
+        Call(() => C<CheckBox>(form, "chkIsMobileUser").Checked = true);
+        Assert.True(Permissions("ali").IsMobileUser);
+        // a box that cannot be stored says so and shows the stored value again
+        Settings.Instance.SysDbSettings = Settings.Instance.DbSettings;
+        Boxes();
+        Call(() => C<CheckBox>(form, "chkIsMobileUser").Checked = false);
+        TestDb.Use();
+        Assert.Contains("\"YOK\"", Boxes().Single());
+        Assert.True(Call(() => C<CheckBox>(form, "chkIsMobileUser").Checked));
+        Assert.True(Permissions("ali").IsMobileUser);
     }
 
     [Fact]
