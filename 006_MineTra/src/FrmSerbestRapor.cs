@@ -153,8 +153,8 @@ namespace MineTra
                         {
                             YKKolon _k = (YKKolon)LVKolonlar.Items[j];
                             // The saved column lists are comma-separated with a trailing comma, as
-                            // RaporKaydet writes them.
-                            if(kolonlar.Contains(_k.KolonIsmi))
+                            // RaporKaydet writes them; each name is matched whole.
+                            if(kolonlar.Split(',').Contains(_k.KolonIsmi))
                             {
                                 // SetSelected raises LVKolonlar_SelectedIndexChanged. That handler
                                 // rebuilds LVToplamlar and clears dtkisit, so totals are restored
@@ -168,7 +168,7 @@ namespace MineTra
                         for (int k = 0; k < LVToplamlar.Items.Count; k++)
                         {
                             YKKolon _k = (YKKolon)LVToplamlar.Items[k];
-                            if (toplamlar.Contains(_k.KolonIsmi))
+                            if (toplamlar.Split(',').Contains(_k.KolonIsmi))
                             {
                                 LVToplamlar.SetSelected(k, true);
                             }
@@ -425,8 +425,8 @@ namespace MineTra
             foreach (DataRow _satir in dtkisit.Rows)
             {
                 // The column type stored with the constraint decides the parameter's CLR type. A
-                // text that does not convert makes Convert throw, and btnIlerle4_Click catches
-                // that.
+                // bit is typed as a number (its editor's mask), 0 for false. A text that does not
+                // convert makes Convert throw, and btnIlerle4_Click catches that.
                 YKKolon k = (YKKolon)_satir["Kolon"];
                 object degerobject = "";
                 switch (k.KolonTipi)
@@ -435,7 +435,7 @@ namespace MineTra
                         degerobject = Convert.ToString(_satir["Deger"]);
                         break;
                     case YKKolonTipi.Bit:
-                        degerobject = Convert.ToBoolean(_satir["Deger"]);
+                        degerobject = Convert.ToBoolean(Convert.ToInt32(_satir["Deger"]));
                         break;
                     case YKKolonTipi.Int:
                         degerobject = Convert.ToInt32(_satir["Deger"]);

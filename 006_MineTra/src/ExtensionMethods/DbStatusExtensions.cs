@@ -39,7 +39,7 @@ namespace MineTra.ExtensionMethods
             try {
                  // Single quotes are doubled so the code stays inside the SQL string literal. A
                  // null code is sent as an empty string.
-                 return connection.Find<DbStatusRecord>("select * from Z_DB_STATUS where ID = '" + (code ?? string.Empty).Replace("'", "''") + "'") ?? new DbStatusRecord(code);
+                 return connection.Find<DbStatusRecord>("select * from Z_DB_STATUS where Code = '" + (code ?? string.Empty).Replace("'", "''") + "'") ?? new DbStatusRecord(code);
             }
             catch (Exception)
             {

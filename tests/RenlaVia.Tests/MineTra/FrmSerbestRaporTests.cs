@@ -93,6 +93,7 @@ public class FrmSerbestRaporTests
         AddConstraint(form, "adet", "Büyük", "2");
         AddConstraint(form, "tutar", "Küçük", "100");
         AddConstraint(form, "tarih", "Eşit", "2024-01-10");
+        AddConstraint(form, "aktif", "Eşit", "1");
         ErpDb.Field<SimpleButton>(form, "btnIlerle4").PerformClick();
         using var report = Application.OpenForms.OfType<FrmRapor>().Single();
         var rows = ((DataTable)report.grKayitlar.DataSource).Rows.Cast<DataRow>();
@@ -141,5 +142,21 @@ public class FrmSerbestRaporTests
         Assert.True(TestDb.Restaurant<bool>($"select Silindi from SerbestRapor where ID = {id}"));
         Assert.Equal(-1, Convert.ToInt32(again.Tag));
         Assert.Empty(list.DropDownItems);
+
+        // a saved column whose name holds another column's name brings back only itself
+        TestDb.Restaurant("CREATE OR REPLACE VIEW mt_odeme AS SELECT adet AS miktar, adet AS odenenmiktar FROM mt_satis_t");
+        using (var form = Open(c))
+        {
+            form.LVViewListesi.SelectedItem = "mt_odeme";
+            ErpDb.Field<SimpleButton>(form, "btnIlerle1").PerformClick();
+            form.LVKolonlar.SetSelected(1, true);
+            ErpDb.Field<SimpleButton>(form, "btnIlerle2").PerformClick();
+            form.LVToplamlar.SetSelected(0, true);
+            ErpDb.Answer(() => ErpDb.BarItem(form, "barLargeButtonItem1").PerformClick(), d => { ((FrmBilgiAl)d).Deger = "Ödenenler"; d.AcceptButton.PerformClick(); });
+        }
+        using var third = Open(c);
+        ((ToolStripDropDownItem)ErpDb.BarItem(third, "txtRaporListesi")).DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == "Ödenenler").PerformClick();
+        Assert.Equal(new[] { "odenenmiktar" }, Names(third.LVKolonlar.SelectedItems));
+        Assert.Equal(new[] { "odenenmiktar" }, Names(third.LVToplamlar.SelectedItems));
     }
 }

@@ -52,13 +52,13 @@ public class SqlHelperTests
         var applied = Guid.NewGuid();
         TestDb.Restaurant($"INSERT INTO Z_DB_STATUS (ID, Code, Status, AppliedOn, AppliedToVersion, Disabled) VALUES ('{applied}', 'K-7', 'OK', '2024-05-01 10:00', '3.1', false)");
         using var c = ErpDb.Open();
-        var status = c.GetDbStatus(applied.ToString());
+        var status = c.GetDbStatus("K-7");
         Assert.Equal(applied, status.ID);
         Assert.Equal("K-7", status.Code);
         Assert.Equal(new DateTime(2024, 5, 1, 10, 0, 0), status.AppliedOn);
         Assert.False(status.Disabled);
 
-        var code = Guid.NewGuid().ToString();
+        var code = "K-8";
         var yeni = c.GetDbStatus(code);
         Assert.Null(yeni.ID);
         Assert.Equal(code, yeni.Code);
