@@ -76,8 +76,8 @@ public class AuthenticationController(CacheService cache) : BaseController
             [
                 new(ClaimTypes.NameIdentifier, user.Uid.ToString()),
                 new(ClaimTypes.Name, user.UserName!),
-                new(ClaimTypes.GivenName, user.FirstName!),
-                new(ClaimTypes.Surname, user.LastName!),
+                new(ClaimTypes.GivenName, user.FirstName ?? ""),
+                new(ClaimTypes.Surname, user.LastName ?? ""),
                 new(ClaimTypes.Sid, user.CompanyCode ?? ""),
             ]),
             Expires = DateTime.Now.AddYears(1),

@@ -98,9 +98,9 @@ namespace RenlaVia.Api.Controllers
         public IActionResult Get(int productID)
         {
             // This reads from the in-memory product cache rather than the database. It returns the
-            // matching sequence, not a single product.
+            // matching sequence, not a single product; an empty one gives 404.
             var product = _cache.GetProducts().Where(i => i.ProductID == productID);
-            if (product == null)
+            if (product == null || !product.Any())
                 return NotFound();
 
             return Ok(product);

@@ -18,6 +18,9 @@ public class LookupTests(ApiFixture api)
         Assert.Equal((400, "Pin kodu boş olamaz!"), await api.Call("POST", "auth/login", new { password = " " }, ""));
         Assert.Equal((401, "Hatalı pin kodu!"), await api.Call("POST", "auth/login", new { password = "00000" }, ""));
         Assert.Equal((401, "Mobil uygulama izni yok!"), await api.Call("POST", "auth/login", new { password = "48215" }, ""));
+        // a user with no surname on record
+        TestDb.Flap("INSERT INTO Kullanici (KullaniciAdi, Parola, Adi) VALUES ('apisoyadsiz', '48216', 'Ece'); INSERT INTO MobilYetkiler (KullaniciAdi, MobilKullanici) VALUES ('apisoyadsiz', 1)");
+        Assert.Equal(200, (await api.Call("POST", "auth/login", new { password = "48216" }, "")).Status);
     }
 
     [Fact]
@@ -71,6 +74,7 @@ public class LookupTests(ApiFixture api)
         Assert.Contains("Buzsuz", (await api.Get($"product/by-group/{api.Category}/descriptions"))["result"].Values<string>());
         Assert.Equal(["ApiKola"], Names((await api.Get("product/find/apikol"))["result"]));
         Assert.Equal(["ApiKola"], Names(await api.Get($"product/{api.Kola}")));
+        Assert.Equal(404, (await api.Call("GET", "product/999999")).Status);
     }
 
     [Fact]
