@@ -45,15 +45,15 @@ PY
   server)
     install_missing
     start_stand_ins
-    dotnet build 005_RenlaViaWin/RenlaVia.Win.csproj -c Release -nologo -v q
+    dotnet build RenlaVia.Win/RenlaVia.Win.csproj -c Release -nologo -v q
     # The window keeps its settings beside the exe and writes Flap3Log.txt in the current folder: run it from there.
-    cd 005_RenlaViaWin/bin/Release/net48
+    cd RenlaVia.Win/bin/Release/net48
     if [ -n "${DISPLAY:-}" ]; then exec mono RenlaVia.Win.exe; else exec xvfb-run -a mono RenlaVia.Win.exe; fi
     ;;
   print)
     install_missing
-    dotnet build 004_RenlaViaPrint/RenlaVia.Print.csproj -c Release -nologo -v q
-    exec mono 004_RenlaViaPrint/bin/Release/net48/RenlaVia.Print.exe
+    dotnet build RenlaVia.Print/RenlaVia.Print.csproj -c Release -nologo -v q
+    exec mono RenlaVia.Print/bin/Release/net48/RenlaVia.Print.exe
     ;;
   *)
     echo "usage: $0 test|server|print" >&2; exit 2 ;;
