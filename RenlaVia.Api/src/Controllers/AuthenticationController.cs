@@ -17,7 +17,7 @@ namespace RenlaVia.Api.Controllers;
 [Route("api/auth")]
 public class AuthenticationController(CacheService cache) : BaseController
 {
-    private CacheService cc = cache;
+    private CacheService _cache = cache;
     private readonly BaseDb _db = new FlapDb();
 
     private static string GenerateRefreshToken()
@@ -53,8 +53,8 @@ public class AuthenticationController(CacheService cache) : BaseController
             Created = DateTime.Now
         };
 
-        if (!cc.RefreshTokens.TryAdd(user.Uid, refreshToken))
-            cc.RefreshTokens[user.Uid] = refreshToken;
+        if (!_cache.RefreshTokens.TryAdd(user.Uid, refreshToken))
+            _cache.RefreshTokens[user.Uid] = refreshToken;
 
         var response = new LoginResponse()
         {

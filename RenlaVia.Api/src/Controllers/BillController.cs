@@ -409,7 +409,7 @@ public class BillController : BaseController
             return BadRequest("Kullanıcı için firma tanımı yok.");
         try
         {
-            if (await _bills.GetItemsAsync(tableID) is not IEnumerable<BillItem> items)
+            if (await _bills.GetItemsAsync(tableID) is not IEnumerable<BillItem>)
                 return NotFound();
 
             await _bills.PrintBillAsync(tableID, billNr, companyCode);
@@ -426,22 +426,19 @@ public class BillController : BaseController
     [HttpGet("available-transfer-items/{tableID}")]
     public async Task<IActionResult> GetAvailableTransferItems(int tableID)
     {
-        var items = await _bills.GetAvailableTransferItemsAsync(tableID);
-        return Ok(new TransferBillItemList { Items = items });
+        return Ok(new TransferBillItemList { Items = await _bills.GetAvailableTransferItemsAsync(tableID) });
     }
 
     [HttpGet("menu-option-groups/{itemID}")]
     public async Task<IActionResult> GetMenuOptionGroups(int itemID)
     {
-        var result = await _bills.GetMenuOptionGroupsAsync(itemID);
-        return Ok(result);
+        return Ok(await _bills.GetMenuOptionGroupsAsync(itemID));
     }
 
     [HttpGet("menu-options/{productGroupID}/{parentProductID}")]
     public async Task<IActionResult> GetMenuOptions(int productGroupID, int parentProductID)
     {
-        var result = await _bills.GetMenuOptionsAsync(productGroupID, parentProductID);
-        return Ok(result);
+        return Ok(await _bills.GetMenuOptionsAsync(productGroupID, parentProductID));
     }
 
     [HttpPost("update-menu-option")]

@@ -30,19 +30,16 @@ namespace RenlaVia.Api.Controllers
         [HttpGet("list")]
         public async Task<CustomersResponse> GetList()
         {
-            var response = new CustomersResponse
+            return new CustomersResponse
             {
                 Result = await _customers.GetListAsync()
             };
-
-            return response;
         }
 
         [HttpGet("default")]
         public async Task<Customer> GetDefault()
         {
-            var customer = await _customers.GetDefaultAsync();
-            return customer;
+            return await _customers.GetDefaultAsync();
         }
 
         [HttpGet("balance/{customerCode}")]

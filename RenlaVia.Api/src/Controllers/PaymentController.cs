@@ -78,12 +78,10 @@ namespace RenlaVia.Api.Controllers
         [HttpGet("get-credit-card-accounts")]
         public async Task<BankAccountsResponse> GetCreditCardAccounts()
         {
-            var response = new BankAccountsResponse()
+            return new BankAccountsResponse()
             {
                 Result = await _payments.GetCreditCardAccountsAsync()
             };
-
-            return response;
         }
 
         public override void Dispose()

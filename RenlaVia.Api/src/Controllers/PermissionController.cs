@@ -32,9 +32,7 @@ namespace RenlaVia.Api.Controllers
                 return Unauthorized();
 
             var service = new MobilePermissionService(_db.Connection);
-            MobilePermissions perms = await service.GetPermissionsAsync(userName);
-
-            return Ok(perms);
+            return Ok(await service.GetPermissionsAsync(userName));
         }
 
         public override void Dispose()

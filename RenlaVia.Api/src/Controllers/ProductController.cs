@@ -38,12 +38,10 @@ namespace RenlaVia.Api.Controllers
         [HttpGet("groups")]
         public async Task<ProductGroupsResponse> GetGroups()
         {
-            var response = new ProductGroupsResponse
+            return new ProductGroupsResponse
             {
                 Result = await _products.GetGroupsAsync()
             };
-
-            return response;
         }
 
         /// <summary>
@@ -53,12 +51,10 @@ namespace RenlaVia.Api.Controllers
         [HttpPost("sub-groups")]
         public async Task<ProductSubGroupsResponse> GetSubGroups([FromBody] ProductSubGroupsRequest request)
         {
-            var response = new ProductSubGroupsResponse
+            return new ProductSubGroupsResponse
             {
                 Result = await _products.GetSubGroupsAsync(request.ParentName)
             };
-
-            return response;
         }
 
         [HttpGet("list")]
@@ -74,24 +70,22 @@ namespace RenlaVia.Api.Controllers
             if (companyID == null)
                 return BadRequest("Kullanıcı için firma tanımı yok.");
 
-            var response = new ProductsResponse()
+            return Ok(new ProductsResponse()
             {
                 Result = await _products.GetAllAsync(userName!, companyID!)
-            };
-
-            return Ok(response);
+            });
         }
 
         [HttpGet("variants/{productID}")]
         public async Task<IActionResult> GetVariants(int productID)
         {
-            var details = await _products.GetVariantsAsync(productID);
+            var variants = await _products.GetVariantsAsync(productID);
             // A null result and an empty result both mean the product has no variants, and either
             // gives 404.
-            if (details == null || !details.Any())
+            if (variants == null || !variants.Any())
                 return NotFound();
 
-            return Ok(new ProductVariantsResponse() { Result = details, Count = details.Count() });
+            return Ok(new ProductVariantsResponse() { Result = variants, Count = variants.Count() });
         }
 
         [HttpGet("{productID}")]
@@ -99,11 +93,11 @@ namespace RenlaVia.Api.Controllers
         {
             // This reads from the in-memory product cache rather than the database. It returns the
             // matching sequence, not a single product; an empty one gives 404.
-            var product = _cache.GetProducts().Where(i => i.ProductID == productID);
-            if (product == null || !product.Any())
+            var products = _cache.GetProducts().Where(i => i.ProductID == productID);
+            if (products == null || !products.Any())
                 return NotFound();
 
-            return Ok(product);
+            return Ok(products);
         }
 
         [HttpGet("by-group/{groupID}")]
@@ -117,8 +111,7 @@ namespace RenlaVia.Api.Controllers
             if (companyID == null)
                 return BadRequest("Kullanıcı için firma tanımı yok.");
 
-            var products = await _products.GetByGroupAsync(groupID, userName!, companyID!);
-            return Ok(new ProductsResponse() { Result = products });
+            return Ok(new ProductsResponse() { Result = await _products.GetByGroupAsync(groupID, userName!, companyID!) });
         }
 
         /// <summary>
@@ -128,8 +121,7 @@ namespace RenlaVia.Api.Controllers
         [HttpGet("by-group/{groupCode}/descriptions")]
         public async Task<ProductDescriptionsResponse> GetDescriptionsByGroup(int groupCode)
         {
-            var descriptions = await _products.GetDescriptionsByGroupAsync(groupCode);
-            return new ProductDescriptionsResponse() { Result = descriptions };
+            return new ProductDescriptionsResponse() { Result = await _products.GetDescriptionsByGroupAsync(groupCode) };
         }
 
         [HttpGet("find/{search}")]
@@ -143,12 +135,10 @@ namespace RenlaVia.Api.Controllers
             if (companyID == null)
                 return BadRequest("Kullanıcı için firma tanımı yok.");
 
-            var response = new ProductsResponse
+            return Ok(new ProductsResponse
             {
                 Result = await _products.FindAsync(search, userName!, companyID!)
-            };
-
-            return Ok(response);
+            });
         }
 
         [HttpGet("barcode/{barcode}")]

@@ -32,14 +32,14 @@ public class TableController : BaseController
     [HttpGet("by-group/{groupID}")]
     public async Task<IActionResult> GetTables(int groupID)
     {
-        if (HttpContext.User.Identity is not ClaimsIdentity ci)
+        if (HttpContext.User.Identity is not ClaimsIdentity identity)
             return Unauthorized("Kullanıcı bilgileri bulunamadı.");
 
         // Filtering is deferred; the permission check below narrows this same query before
         // anything is enumerated.
         var result = _cache.GetTables().Where(i => i.GroupID == groupID);
 
-        var userName = ci.Name!;
+        var userName = identity.Name!;
         var service = new MobilePermissionService(_sysDb.Connection);
         var permissions = await service.GetPermissionsAsync(userName);
 
@@ -53,12 +53,12 @@ public class TableController : BaseController
     [HttpGet("open")]
     public async Task<IActionResult> GetOpen()
     {
-        if (HttpContext.User.Identity is not ClaimsIdentity ci)
+        if (HttpContext.User.Identity is not ClaimsIdentity identity)
             return Unauthorized("Kullanıcı bilgileri bulunamadı.");
 
         var result = _cache.GetTables().Where(i => i.IsOpen);
 
-        var userName = ci.Name!;
+        var userName = identity.Name!;
         var service = new MobilePermissionService(_sysDb.Connection);
         var permissions = await service.GetPermissionsAsync(userName);
 
@@ -93,13 +93,13 @@ public class TableController : BaseController
     [HttpGet("virtual")]
     public async Task<IActionResult> GetVirtual()
     {
-        if (HttpContext.User.Identity is not ClaimsIdentity ci)
+        if (HttpContext.User.Identity is not ClaimsIdentity identity)
             return Unauthorized("Kullanıcı bilgileri bulunamadı.");
 
         // Virtual tables are those whose Type is "S".
         var result = _cache.GetTables().Where(i => i.Type == "S");
 
-        var userName = ci.Name!;
+        var userName = identity.Name!;
         var service = new MobilePermissionService(_sysDb.Connection);
         var permissions = await service.GetPermissionsAsync(userName);
 
@@ -130,14 +130,14 @@ public class TableController : BaseController
     [HttpGet("search/{name}")]
     public async Task<IActionResult> Search(string name)
     {
-        if (HttpContext.User.Identity is not ClaimsIdentity ci)
+        if (HttpContext.User.Identity is not ClaimsIdentity identity)
             return Unauthorized("Kullanıcı bilgileri bulunamadı.");
 
         // Search reads through the table service rather than the cache, then applies the same
         // visibility rule as the other listings.
         IEnumerable<Table> result = await _tables.SearchAsync(name);
 
-        var userName = ci.Name!;
+        var userName = identity.Name!;
         var service = new MobilePermissionService(_sysDb.Connection);
         var permissions = await service.GetPermissionsAsync(userName);
 
