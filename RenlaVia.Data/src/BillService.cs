@@ -12,7 +12,7 @@ namespace RenlaVia.Data.Services
     /// </summary>
     public BillService(IDbConnection db)
     {
-      tn = db;
+      _db = db;
     }
   }
 }

@@ -12,24 +12,18 @@ public static class Connections
 {
     private static IDbConnection CreateConnection(string connectionString)
     {
-        var conn = new SqlConnection(
+        return new SqlConnection(
             connectionString: connectionString
         );
-
-        return conn;
     }
     public static IDbConnection RestaurantDbConnection()
     {
         // A null connection string throws immediately; an empty string passes through to
         // SqlConnection unchecked.
-        var conn = CreateConnection(Settings.Instance.DbSettings.ConnectionString ?? throw new NullReferenceException("Bağlantı metni boş."));
-
-        return conn;
+        return CreateConnection(Settings.Instance.DbSettings.ConnectionString ?? throw new NullReferenceException("Bağlantı metni boş."));
     }
     public static IDbConnection FlapDbConnection()
     {
-        var conn = CreateConnection(Settings.Instance.SysDbSettings.ConnectionString ?? throw new NullReferenceException("Bağlantı metni boş."));
-
-        return conn;
+        return CreateConnection(Settings.Instance.SysDbSettings.ConnectionString ?? throw new NullReferenceException("Bağlantı metni boş."));
     }
 }

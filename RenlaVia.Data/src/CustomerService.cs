@@ -36,7 +36,7 @@ namespace RenlaVia.Data.Services
 
         public async Task<Customer?> GetAsync(int customerID)
         {
-            var value = await _db.QueryFirstOrDefaultAsync(@"
+            var row = await _db.QueryFirstOrDefaultAsync(@"
             SELECT 
                 CariID, 
                 CariKod, 
@@ -49,18 +49,18 @@ namespace RenlaVia.Data.Services
                 Ulke
             FROM Cariler (NOLOCK)
             WHERE CariID = @CariID", new { CariID = customerID });
-            if (value == null) return null;
+            if (row == null) return null;
             return new Customer
             {
-                ID = value.CariID,
-                Code = value.CariKod,
-                Name = value.CariIsim,
-                TaxOffice = value.VergiDairesi,
-                TaxNumber = value.VergiNumarasi,
-                Phone = value.Telefon1,
-                city = value.Il,
-                district = value.Ilce,
-                country = value.Ulke
+                ID = row.CariID,
+                Code = row.CariKod,
+                Name = row.CariIsim,
+                TaxOffice = row.VergiDairesi,
+                TaxNumber = row.VergiNumarasi,
+                Phone = row.Telefon1,
+                city = row.Il,
+                district = row.Ilce,
+                country = row.Ulke
             };
 
         }

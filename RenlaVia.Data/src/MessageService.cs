@@ -12,16 +12,16 @@ namespace RenlaVia.Data.Services
 {
     public class MessageService
     {
-        IDbConnection ts;
+        IDbConnection _db;
         public MessageService(IDbConnection db)
         {
-            ts = db;
+            _db = db;
         }
         public async Task<IEnumerable<MessageTime>> GetLatestMessageTimeAsync()
         {
             // Only bills marked open (Acik = 1) that have at least one message appear, newest
             // activity first.
-            var x = await ts.QueryAsync(@"
+            var rows = await _db.QueryAsync(@"
             SELECT 
                 RM.MasaID AS TableID, 
 	            RA.AdisyonNo AS BillNr,
@@ -38,18 +38,18 @@ namespace RenlaVia.Data.Services
                 LatestMessageTime DESC;");
             // The projection is lazy, so each enumeration re-runs the mapping over the buffered
             // rows.
-            return x.Select(i =>
+            return rows.Select(i =>
             {
-                var liste = new MessageTime();
-                liste.TableID = i.TableID;
-                liste.BillNr = i.BillNr;
-                liste.LatestMessageTime = i.LatestMessageTime;
-                return liste;
+                var messageTime = new MessageTime();
+                messageTime.TableID = i.TableID;
+                messageTime.BillNr = i.BillNr;
+                messageTime.LatestMessageTime = i.LatestMessageTime;
+                return messageTime;
             });
         }
         public async Task<Dictionary<string, MessageTime>> GetLatestMessageTimeDictionaryAsync()
         {
-            var x = await ts.QueryAsync(@"
+            var rows = await _db.QueryAsync(@"
             SELECT 
                 RM.MasaID AS TableID, 
 	            RA.AdisyonNo AS BillNr,
@@ -65,7 +65,7 @@ namespace RenlaVia.Data.Services
             ORDER BY 
                 LatestMessageTime DESC;");
             Dictionary<string, MessageTime> dictionary = new();
-            foreach (var i in x)
+            foreach (var i in rows)
             {
                 // Keyed by bill number alone. Add throws if two open bills with messages share a
                 // bill number on different tables.
@@ -80,7 +80,7 @@ namespace RenlaVia.Data.Services
         }
         public async Task<IEnumerable<Message>> GetAsync(int tableID, string billNr)
         {
-            var x = await ts.QueryAsync(@"
+            var rows = await _db.QueryAsync(@"
             SELECT * FROM RestaurantMesajlar
             WHERE MasaID = @TableID AND AdisyonNo = @BillNr
             ORDER BY KayitTarihi DESC",
@@ -89,28 +89,28 @@ namespace RenlaVia.Data.Services
                 TableID = tableID,
                 BillNr = billNr,
             });
-            return x.Select(i =>
+            return rows.Select(i =>
             {
-                var liste = new Message();
-                liste.Timestamp = i.KayitTarihi;
+                var message = new Message();
+                message.Timestamp = i.KayitTarihi;
                 // Short time uses the server's current culture, so the format depends on where the
                 // server runs.
-                liste.TimestampText = ((DateTime)i.KayitTarihi).ToShortTimeString();
+                message.TimestampText = ((DateTime)i.KayitTarihi).ToShortTimeString();
                 // Message text goes out Base64-encoded as UTF-8 bytes, so any characters survive
                 // transport. "Çay" becomes the five bytes 43 C3 87 61 79, sent as "w4dheQ=="
                 // prefixed by "Q".
-                liste.Content = Convert.ToBase64String(Encoding.UTF8.GetBytes(i.Mesaj));
-                liste.TableID = tableID;
-                liste.BillNr = billNr;
-                liste.UserName = i.KullaniciAdi;
-                return liste;
+                message.Content = Convert.ToBase64String(Encoding.UTF8.GetBytes(i.Mesaj));
+                message.TableID = tableID;
+                message.BillNr = billNr;
+                message.UserName = i.KullaniciAdi;
+                return message;
             });
         }
         public async Task SendAsync(Message message)
         {
             try
             {
-                await ts.ExecuteAsync(@"
+                await _db.ExecuteAsync(@"
                 INSERT INTO [dbo].[RestaurantMesajlar] 
                        (Mesaj, KayitTarihi, MasaID, AdisyonNo, KullaniciAdi) 
                 VALUES (@Content, @Timestamp, @TableID, @BillNr, @UserName)",
@@ -125,7 +125,7 @@ namespace RenlaVia.Data.Services
                 // The notification flag is set only after the insert succeeds. The two statements
                 // share no transaction, so a failure here leaves the message saved but the bill
                 // unflagged.
-                await ts.ExecuteAsync(@"
+                await _db.ExecuteAsync(@"
                 UPDATE RestaurantAdisyonUst 
                 SET MesajBildirim = 1 
                 WHERE AdisyonNo = @BillNr",

@@ -77,7 +77,7 @@ namespace RenlaVia.Data.Services
                 {
                     throw new ArgumentException("Geçersiz yetki kodu.", nameof(key));
                 }
-                const string q =
+                const string sqlTemplate =
                 @"
 				IF EXISTS (
 					SELECT 1 
@@ -94,8 +94,7 @@ namespace RenlaVia.Data.Services
 					INSERT INTO MobilYetkiler (KullaniciAdi, [{0}])
 					VALUES (@UserName, @Value);
 				END";
-                string sq = String.Format(q, key.Replace("]", "]]"));
-                await db.ExecuteAsync(sq, new { Value = value, UserName = userName }).ConfigureAwait(false);
+                await db.ExecuteAsync(String.Format(sqlTemplate, key.Replace("]", "]]")), new { Value = value, UserName = userName }).ConfigureAwait(false);
             }
             catch (Exception ex)
             {

@@ -1,4 +1,4 @@
-// Namespaces the given files name in using lines only.
+// Namespaces that some files name in using lines but that hold no types.
 namespace RenlaVia.Data.Entities { }
 namespace RenlaVia.Shared.Requests { }
 namespace RenlaVia.Shared.Results { }

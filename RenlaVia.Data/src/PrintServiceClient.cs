@@ -37,9 +37,7 @@ public static class PrintServiceClient
             Repeat = repeat,
             Test = TestPrint
         };
-        var data = info.Serialize();
-
-        var buffer = Encoding.UTF8.GetBytes(data);
+        var buffer = Encoding.UTF8.GetBytes(info.Serialize());
         await _client.WriteAsync(buffer, 0, buffer.Length);
         await _client.FlushAsync();
 
@@ -60,7 +58,7 @@ public static class PrintServiceClient
 
         // Matched by process name without ".exe"; a running helper counts as started, so none is
         // launched.
-        var instances = Process.GetProcessesByName("RenlaVia.Print");
+        var instances = Process.GetProcessesByName(SharedConsts.PrintingServiceName);
         if (instances.Length > 0)
         {
             _server = instances[0];
@@ -96,7 +94,7 @@ public static class PrintServiceClient
         _client?.Dispose();
         _client = new NamedPipeClientStream(
             ".",
-            "minetra-printing-pipe",
+            SharedConsts.PrintingPipeName,
             PipeDirection.InOut,
             PipeOptions.Asynchronous
         );

@@ -6,8 +6,8 @@ namespace RenlaVia.Data.Services
 {
     public class ProductService
     {
-        IDbConnection tw;
-        IDbConnection tx;
+        IDbConnection _db;
+        IDbConnection _sysDb;
 
         /// <summary>
         /// db serves every product query. sysDb is only handed to MobilePermissionService for the
@@ -15,15 +15,15 @@ namespace RenlaVia.Data.Services
         /// </summary>
         public ProductService(IDbConnection db, IDbConnection sysDb)
         {
-            tw = db;
-            tx = sysDb;
+            _db = db;
+            _sysDb = sysDb;
         }
 
         public async Task<IEnumerable<ProductVariant>> GetVariantsAsync(int productID)
         {
             try
             {
-                var result = (await tw.QueryAsync("p_HizliSatisUrunListesiBirimGetir", new { HizliSatisUrunID = productID }, commandType: CommandType.StoredProcedure))
+                return (await _db.QueryAsync("p_HizliSatisUrunListesiBirimGetir", new { HizliSatisUrunID = productID }, commandType: CommandType.StoredProcedure))
                     .Select(r =>
                     {
                         // OlcuBirimi is read as "name / price". E.g. "Large / 12.50" gives Name
@@ -42,7 +42,6 @@ namespace RenlaVia.Data.Services
                             PriceFormated = price.ToString("#,##0.00")
                         };
                     });
-                return result;
             }
             catch (Exception)
             {
@@ -53,7 +52,7 @@ namespace RenlaVia.Data.Services
         {
             // Subcategories link to their parent by name: a child's GrupIsim equals the parent's
             // GrupKod. HasSubGroups is true when at least one such child exists.
-            return (await tw.QueryAsync(@"
+            return (await _db.QueryAsync(@"
             SELECT 
                 G.GrupKodID, 
                 G.GrupKod,
@@ -79,7 +78,7 @@ namespace RenlaVia.Data.Services
             }
             // The parent is matched by name, not by ID, the same way GetGroupsAsync counts
             // children.
-            return (await tw.QueryAsync(@"
+            return (await _db.QueryAsync(@"
             SELECT G.GrupKodID, G.GrupKod 
             FROM GrupKodlari G (NOLOCK)
             WHERE G.Tur = 'RestaurantUrunKategoriAlt' 
@@ -92,7 +91,7 @@ namespace RenlaVia.Data.Services
         }
         public async Task<IEnumerable<ProductSubGroup>> GetAllSubGroupsAsync()
         {
-            return (await tw.QueryAsync(@"
+            return (await _db.QueryAsync(@"
             SELECT G.GrupKodID, G.GrupKod, G.GrupIsim 
             FROM GrupKodlari G (NOLOCK)
             WHERE G.Tur = 'RestaurantUrunKategoriAlt' 
@@ -108,7 +107,7 @@ namespace RenlaVia.Data.Services
             // Stock is |Bakiye| minus what open, non-deleted checks still hold: each line's
             // quantity less its paid amounts. E.g. Bakiye -10 gives 10; an open line of 3 with 1
             // paid holds 2, so 8 remain.
-            var result = (await tw.QueryAsync(@"
+            var result = (await _db.QueryAsync(@"
             WITH TabloRestaurantStokBakiye AS (
                 SELECT
 		            AdisyonNo, StokID, 
@@ -163,7 +162,7 @@ namespace RenlaVia.Data.Services
                 IsMenu = r.Menu
             }).ToList();
 
-            var permissionService = new MobilePermissionService(tx);
+            var permissionService = new MobilePermissionService(_sysDb);
             var perm = await permissionService.GetPermissionsAsync(userName);
             if (perm.AllowViewQuantity)
             {
@@ -189,7 +188,7 @@ namespace RenlaVia.Data.Services
             // The search text is wrapped in % for a substring match. Turkish_CI_AI ignores case
             // and accents under Turkish rules. List rows with no stock record have a null name and
             // never match. At most 25 rows are returned.
-            var result = (await tw.QueryAsync(@"
+            var result = (await _db.QueryAsync(@"
             SELECT 
                 TOP (25)
                 U.ID,
@@ -230,7 +229,7 @@ namespace RenlaVia.Data.Services
                 IsMenu = r.Menu ?? false,
             }).ToList();
 
-            var permissionService = new MobilePermissionService(tx);
+            var permissionService = new MobilePermissionService(_sysDb);
             var perm = await permissionService.GetPermissionsAsync(userName);
             if (perm.AllowViewQuantity)
             {
@@ -254,7 +253,7 @@ namespace RenlaVia.Data.Services
             // COALESCE. Otherwise the main barcode, base unit and base-unit price are used, and
             // the price is 0 when neither has one. Only non-deleted, active, non-service stock is
             // matched.
-            var r = await tw.QuerySingleOrDefaultAsync
+            var r = await _db.QuerySingleOrDefaultAsync
                     (@"
               SELECT TOP 1
                         COALESCE(SB.StokID, S.StokID) AS StokID,
@@ -277,7 +276,7 @@ namespace RenlaVia.Data.Services
             }
 
             var price = r.Fiyat ?? 0d;
-            var product = new Product
+            return new Product
             {
                 ID = r.StokID ?? 0,
                 ProductID = r.StokID ?? 0,
@@ -289,14 +288,13 @@ namespace RenlaVia.Data.Services
                 Quantity = r.Bakiye,
                 QuantityText = r.Bakiye.ToString("N2") + " " + r.OlcuBirimi
             };
-            return product;
         }
 
         public async Task<IEnumerable<Product>> GetAllAsync(string userName, string companyCode)
         {
             // This returns every product list row with no category filter. A null Menu maps to
             // false.
-            var result = (await tw.QueryAsync(@"
+            var result = (await _db.QueryAsync(@"
             SELECT 
 	            U.ID,
 	            S.StokKod,
@@ -334,7 +332,7 @@ namespace RenlaVia.Data.Services
                 PriceFormated = (r.Tutar == null) ? "" : r.Tutar.ToString("#,##0.00"),
                 IsMenu = r.Menu ?? false
             }).ToList();
-            var permissionService = new MobilePermissionService(tx);
+            var permissionService = new MobilePermissionService(_sysDb);
             var perm = await permissionService.GetPermissionsAsync(userName);
             if (perm.AllowViewQuantity)
             {
@@ -352,7 +350,7 @@ namespace RenlaVia.Data.Services
             // QuerySingleOrDefault<decimal> gives 0 when no row matches the code. TOP(1) allows
             // for a product that is listed more than once. Every such row yields the same figure,
             // because the expression reads only the stock view.
-            return (await tw.QuerySingleOrDefaultAsync<decimal>(@"
+            return (await _db.QuerySingleOrDefaultAsync<decimal>(@"
             WITH TabloRestaurantStokBakiye AS (
                 SELECT 
                     AdisyonNo, StokID, 
@@ -376,7 +374,7 @@ namespace RenlaVia.Data.Services
             // This matches on UrunID (the stock ID), not the list row ID. When the stock is listed
             // several times, the row with the lowest Sira wins. It returns null when nothing
             // matches.
-            var r = await tw.QueryFirstOrDefaultAsync(@"
+            var r = await _db.QueryFirstOrDefaultAsync(@"
                 SELECT TOP (1) 
 	                U.ID,
 	                S.StokKod,
@@ -410,7 +408,7 @@ namespace RenlaVia.Data.Services
             }
 
             var price = (r.Tutar ?? 0);
-            var product = new Product
+            return new Product
             {
                 ID = r.ID,
                 ProductID = r.UrunID,
@@ -421,14 +419,13 @@ namespace RenlaVia.Data.Services
                 Price = price,
                 PriceFormated = (r.Tutar == null) ? "" : r.Tutar.ToString("#,##0.00")
             };
-            return product;
         }
 
         public async Task<IEnumerable<string>> GetDescriptionsByGroupAsync(int groupCode)
         {
             // Notes stored with GrupKod -1 apply to every group and are returned along with the
             // group's own notes. Null and empty notes are skipped.
-            return await tw.QueryAsync<string>(@"
+            return await _db.QueryAsync<string>(@"
                 SELECT Aciklama1 
                 FROM GrupKodlari 
                 WHERE Tur = 'RestaurantUrunAciklamalari'

@@ -11,15 +11,15 @@ namespace RenlaVia.Data.Services
 {
     public class TableService
     {
-        IDbConnection ty;
+        IDbConnection _db;
         public TableService(IDbConnection db)
         {
-            this.ty = db;
+            _db = db;
         }
 
         public async Task<IEnumerable<TableGroup>> GetGroupsAsync()
         {
-            return from r in await ty.QueryAsync(@"
+            return from r in await _db.QueryAsync(@"
             SELECT GrupKodID, GrupKod, GrupIsim 
             FROM GrupKodlari (NOLOCK) 
             WHERE Tur = 'RestaurantMasaKategori' 
@@ -36,7 +36,7 @@ namespace RenlaVia.Data.Services
         {
             try
             {
-                var query = await ty.QueryAsync(@"
+                var rows = await _db.QueryAsync(@"
                 SELECT DISTINCT
                     M.ID,
                     M.GrupKodID,
@@ -87,8 +87,8 @@ namespace RenlaVia.Data.Services
 
                 // The rows are copied into a list so the reader is finished before the next
                 // queries run on the same connection.
-                List<dynamic> tables = [.. query];
-                int warningMinutes = await new ParamService(ty).GetIdleTableMinutes().ConfigureAwait(false);
+                List<dynamic> tables = [.. rows];
+                int warningMinutes = await new ParamService(_db).GetIdleTableMinutes().ConfigureAwait(false);
 
                 // BillAmount takes the smaller of the header balance and the item total. For
                 // example, a header of 120.00 and items netting 100.00 give 100.00. If there are
@@ -116,21 +116,21 @@ namespace RenlaVia.Data.Services
                     User = r.Garson
                 }).ToList();
 
-                var messageTime = await new MessageService(ty).GetLatestMessageTimeDictionaryAsync().ConfigureAwait(false);
+                var messageTimes = await new MessageService(_db).GetLatestMessageTimeDictionaryAsync().ConfigureAwait(false);
 
-                if (messageTime != null)
+                if (messageTimes != null)
                 {
-                    foreach (var x in result)
+                    foreach (var table in result)
                     {
                         // A null bill number is looked up as the empty string, so tables without a
                         // bill are skipped unless the dictionary holds that key.
-                        if (!messageTime.ContainsKey(x.BillNr ?? ""))
+                        if (!messageTimes.ContainsKey(table.BillNr ?? ""))
                             continue;
 
-                        var message = messageTime[x.BillNr];
-                        x.LatestMessageTime = message.LatestMessageTime;
+                        var message = messageTimes[table.BillNr];
+                        table.LatestMessageTime = message.LatestMessageTime;
                         // The bill number is replaced by the one stored with the message entry.
-                        x.BillNr = message.BillNr;
+                        table.BillNr = message.BillNr;
                     }
                 }
 
@@ -149,7 +149,7 @@ namespace RenlaVia.Data.Services
         /// </summary>
         public async Task<int> CreateVirtualAsync(string name)
         {
-            var v = await ty.QuerySingleOrDefaultAsync(
+            var v = await _db.QuerySingleOrDefaultAsync(
                     @"
             SELECT TOP(1) * 
             FROM [dbo].[RestaurantMasalar] 
@@ -164,7 +164,7 @@ namespace RenlaVia.Data.Services
 
             // Gecici and Tip must stay equal to the filters in both the check and the lookup, or
             // the new row will not be found.
-            await ty.ExecuteAsync(
+            await _db.ExecuteAsync(
                 @"
             INSERT INTO [dbo].[RestaurantMasalar] (MasaAdi, Gecici, Tip) 
             VALUES (@MasaAdi, @Gecici, @Tip)",
@@ -173,7 +173,7 @@ namespace RenlaVia.Data.Services
 
             // Deleted tables of the same name are left out, as in the check above, so the new
             // row's ID comes back.
-            return await ty.QuerySingleAsync<int>(
+            return await _db.QuerySingleAsync<int>(
                 @"
             SELECT TOP(1) ID 
             FROM [dbo].[RestaurantMasalar] 
@@ -190,7 +190,7 @@ namespace RenlaVia.Data.Services
         /// </summary>
         public async Task<IEnumerable<Table>> SearchAsync(string name)
         {
-            return from r in await ty.QueryAsync(@"
+            return from r in await _db.QueryAsync(@"
             SELECT DISTINCT
                 M.ID,
                 M.GrupKodID,

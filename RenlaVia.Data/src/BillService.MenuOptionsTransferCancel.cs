@@ -10,7 +10,7 @@ namespace RenlaVia.Data.Services
     {
         public async Task TransferItemAsync(TransferBillItem item, string user, int to, string billNr, bool isBillFullyTransfered)
         {
-            var newID = await tn.QuerySingleOrDefaultAsync<int>("p_RestaurantMasaAktarKalemYeni",
+            var newID = await _db.QuerySingleOrDefaultAsync<int>("p_RestaurantMasaAktarKalemYeni",
                  new
                  {
                      ID = item.ID,
@@ -22,7 +22,7 @@ namespace RenlaVia.Data.Services
 
             // The printed quantity on the new row never exceeds the item's quantity. Example:
             // moving 5 of an item with quantity 3 records 3 as printed.
-            await tn.ExecuteAsync(@"
+            await _db.ExecuteAsync(@"
             UPDATE RestaurantAdisyonKalem 
             SET YazdirilanMiktar = @YazdirilanMiktar
             WHERE ID = @KalemID",
@@ -35,7 +35,7 @@ namespace RenlaVia.Data.Services
             // needs newID from the step above.
             if (isBillFullyTransfered)
             {
-                await tn.QueryAsync("p_RestaurantOdenenKalemleriAktar",
+                await _db.QueryAsync("p_RestaurantOdenenKalemleriAktar",
                           new
                           {
                               KalemID = item.ID,
@@ -45,7 +45,7 @@ namespace RenlaVia.Data.Services
         }
         public async Task<IEnumerable<MenuOptionGroup>> GetMenuOptionGroupsAsync(int billItemID)
         {
-            return (await tn.QueryAsync(@"
+            return (await _db.QueryAsync(@"
             SELECT 
                 K.KalemID,
                 K.ID KalemAltID,
@@ -83,7 +83,7 @@ namespace RenlaVia.Data.Services
         {
             // Stores the chosen option in KalemAltIDDegisen; from then on the read swaps in that
             // option's name and price in place of the group default.
-            await tn.ExecuteAsync(@"
+            await _db.ExecuteAsync(@"
             UPDATE RestaurantAdisyonKalemAlt 
             SET KalemAltIDDegisen = @MenuOptionID
             WHERE ID = @SubItemID",
@@ -92,7 +92,7 @@ namespace RenlaVia.Data.Services
                 MenuOptionID = menuOptionID,
                 SubItemID = subItemID
             });
-            await tn.ExecuteAsync(@"
+            await _db.ExecuteAsync(@"
             UPDATE RestaurantAdisyonKalemAlt 
             SET Yazdirildi = 0 
             WHERE ID = @SubItemID",
@@ -102,7 +102,7 @@ namespace RenlaVia.Data.Services
             });
             // Resets the menu line itself (itemID, passed as @SubItemID) so it prints again; the
             // Silindi = 0 condition limits the reset to rows not marked deleted.
-            await tn.ExecuteAsync(@"
+            await _db.ExecuteAsync(@"
             UPDATE RestaurantAdisyonKalem 
             SET YazdirilanMiktar = 0, 
                 Mars = 0 
@@ -112,20 +112,20 @@ namespace RenlaVia.Data.Services
             {
                 SubItemID = itemID
             });
-            return await UpdateItemAmountAsync(itemID, productGroupID);
+            return await GetItemPriceWithOptionsAsync(itemID, productGroupID);
         }
-        private async Task<decimal> UpdateItemAmountAsync(int itemID, int productGroupID)
+        private async Task<decimal> GetItemPriceWithOptionsAsync(int itemID, int productGroupID)
         {
             var menuOptionGroups = await GetMenuOptionGroupsAsync(itemID);
             // Options that were never swapped have a null Fiyat, so they add nothing; if every
             // option is unswapped the sum is null and becomes 0. Example: surcharges 2.50, null
             // and 1.00 give 3.50.
             decimal extraPrice = menuOptionGroups.Sum(i => i.Price) ?? 0;
-            int productID = await tn.ExecuteScalarAsync<int>(
+            int productID = await _db.ExecuteScalarAsync<int>(
                 "SELECT StokID FROM RestaurantAdisyonKalem WHERE ID = @ID", new { ID = itemID });
             // Takes the first 'S' row with no ORDER BY, so which price is read is not fixed when
             // several exist; if none exists the result is 0.
-            decimal itemPrice = await tn.ExecuteScalarAsync<decimal>(@"
+            decimal itemPrice = await _db.ExecuteScalarAsync<decimal>(@"
             SELECT TOP(1) Tutar
             FROM StokFiyatlar F(NOLOCK)
             WHERE F.StokID = @StokID
@@ -140,14 +140,14 @@ namespace RenlaVia.Data.Services
         {
             // Every item is deleted first, each with the reason attached, and only then is the
             // bill closed and its header marked cancelled.
-            var menuItems = await GetItemsAsync(tableID);
-            foreach (var item in menuItems)
+            var items = await GetItemsAsync(tableID);
+            foreach (var item in items)
             {
                 // A null user is passed on as an empty string.
                 await DeleteItemAsync(item.ID, user ?? "", "İptal Açıklama: " + description);
             }
             await CloseBillAsync(tableID, billNr);
-            await tn.ExecuteAsync(@"
+            await _db.ExecuteAsync(@"
             UPDATE RestaurantAdisyonUst 
             SET IptalEdildi = 1, Aciklama = @Aciklama 
             WHERE AdisyonNo = @AdisyonNo",

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Dapper;
 using RenlaVia.Data.Models;
+using RenlaVia.External.Shared;
 using RenlaVia.Shared.Services;
 
 namespace RenlaVia.Data.Services
@@ -12,7 +13,7 @@ namespace RenlaVia.Data.Services
     {
         public async Task UpdateItemPriceAsync(int id, decimal price)
         {
-            await tn.QueryAsync("p_RestaurantAdisyonFiyatDegistir", new { id, price },
+            await _db.QueryAsync("p_RestaurantAdisyonFiyatDegistir", new { id, price },
                 commandType: System.Data.CommandType.StoredProcedure);
             await UpdateAmountAsync(id);
         }
@@ -27,7 +28,7 @@ namespace RenlaVia.Data.Services
             // With no quantity given, the whole quantity of the line is deleted.
             if (!quantity.HasValue) quantity = item.Miktar;
 
-            await tn.QueryAsync("p_RestaurantAdisyonKalemSil",
+            await _db.QueryAsync("p_RestaurantAdisyonKalemSil",
                 param: new { id, user, description, decreaseStock, quantity },
                 commandType: System.Data.CommandType.StoredProcedure);
 
@@ -38,30 +39,30 @@ namespace RenlaVia.Data.Services
 
         private Task<dynamic?> GetItemAsync(int id)
         {
-            return tn.QueryFirstOrDefaultAsync(
+            return _db.QueryFirstOrDefaultAsync(
                 "SELECT * FROM RestaurantAdisyonKalem WHERE ID = @ID",
                 new { ID = id });
         }
         public async Task<decimal> UpdateAmountAsync(int tableID, string billNr)
         {
-            return await tn.ExecuteScalarAsync<decimal>("p_RestaurantAdisyonTutarGuncellePDA",
+            return await _db.ExecuteScalarAsync<decimal>("p_RestaurantAdisyonTutarGuncellePDA",
                 new { tableID, billNr },
                 commandType: System.Data.CommandType.StoredProcedure);
         }
         /// <summary>
-        /// Recalculates the bill that line itemID belongs to: GetLastPaidAmount finds the line's table and bill
+        /// Recalculates the bill that line itemID belongs to: UpdateItemBillAmountAsync finds the line's table and bill
         /// (without a Silindi filter, since DeleteItemAsync calls this after deleting the line).
         /// </summary>
-        public Task<decimal> UpdateAmountAsync(int itemID) => GetLastPaidAmount(itemID);
+        public Task<decimal> UpdateAmountAsync(int itemID) => UpdateItemBillAmountAsync(itemID);
         public async Task OfferTreatAsync(int id, string user, string description, float quantity)
         {
-            await tn.QueryAsync("p_RestaurantAdisyonKalemIkram",
+            await _db.QueryAsync("p_RestaurantAdisyonKalemIkram",
                 new { id, quantity, user, description },
                 commandType: System.Data.CommandType.StoredProcedure);
         }
         public async Task UndoTreatAsync(int id, string user)
         {
-            await tn.QueryAsync("p_RestaurantAdisyonIkramGeriAl",
+            await _db.QueryAsync("p_RestaurantAdisyonIkramGeriAl",
                 param: new { user, donusTarihi = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), id },
                 commandType: System.Data.CommandType.StoredProcedure);
             await UpdateAmountAsync(id);
@@ -80,7 +81,7 @@ namespace RenlaVia.Data.Services
                 [DuzenlemeTarihi] = @ModificationDate,
                 [DuzenlemeYapanKullanici] = @User
             WHERE [ID] = @Id";
-            await tn.ExecuteAsync(sql, new
+            await _db.ExecuteAsync(sql, new
             {
                 Id = id,
                 Price = price,
@@ -100,7 +101,7 @@ namespace RenlaVia.Data.Services
                 [DuzenlemeTarihi] = @Updated,
                 [DuzenlemeYapanKullanici] = @User 
             WHERE [ID] = @Id";
-            await tn.ExecuteAsync(sql, new
+            await _db.ExecuteAsync(sql, new
             {
                 Id = id,
                 DiscountAmount = discountAmount,
@@ -160,13 +161,13 @@ namespace RenlaVia.Data.Services
         }
         private async Task TransferPaymentsAsync(int from, string fromBillNr, int to, string toBillNr)
         {
-            await tn.QueryAsync("p_RestaurantAdisyonOdemeAktar",
+            await _db.QueryAsync("p_RestaurantAdisyonOdemeAktar",
                 param: new { @from, fromBillNr, @to, toBillNr },
                 commandType: System.Data.CommandType.StoredProcedure);
         }
         private async Task CloseBillAsync(int tableID, string billNr)
         {
-            await tn.QueryAsync("p_RestaurantAdisyonKapat",
+            await _db.QueryAsync("p_RestaurantAdisyonKapat",
                 new { @tableID, billNr },
                 commandType: System.Data.CommandType.StoredProcedure);
         }
@@ -184,7 +185,7 @@ namespace RenlaVia.Data.Services
                 }
                 // The bill is marked printed only after the print call returns. If printing
                 // throws, the printed flag stays unchanged.
-                await PrintServiceClient.PrintAsync(tableID, billNr, companyCode, "BILL", repeat);
+                await PrintServiceClient.PrintAsync(tableID, billNr, companyCode, DesignCode.Bill, repeat);
                 await SetBillPrintedAsync(tableID, billNr);
             }
             catch (Exception ex)
@@ -195,7 +196,7 @@ namespace RenlaVia.Data.Services
         }
         private async Task SetBillPrintedAsync(int tableID, string billNr)
         {
-            await tn.QueryAsync("p_RestaurantAdisyonAdisyonYazdirildiSetEt", 
+            await _db.QueryAsync("p_RestaurantAdisyonAdisyonYazdirildiSetEt", 
                 new { tableID, billNr },
                 commandType: System.Data.CommandType.StoredProcedure);
         }
@@ -204,7 +205,7 @@ namespace RenlaVia.Data.Services
         {
             try
             {
-                await PrintServiceClient.PrintAsync(tableID, billNr, companyCode, "ORDER",repeat);
+                await PrintServiceClient.PrintAsync(tableID, billNr, companyCode, DesignCode.Order,repeat);
                 // The order print quantities are recorded only after a successful print call, so a
                 // failed print leaves the lines pending for the next run.
                 await SetOrderPrintedAsync(tableID, billNr);
@@ -217,7 +218,7 @@ namespace RenlaVia.Data.Services
         }
         public async Task SetOrderPrintedAsync(int tableID, string billNr)
         {
-            await tn.QueryAsync(
+            await _db.QueryAsync(
                 "p_RestaurantAdisyonYazdirilanMiktarSetEtme", 
                 new { tableID, billNr },
                 commandType: System.Data.CommandType.StoredProcedure);
@@ -225,24 +226,24 @@ namespace RenlaVia.Data.Services
 
         public async Task<bool> CheckPrintRequiredAsync(int tableID, string billNr)
         {
-            var rval = await tn.QuerySingleOrDefaultAsync<int>(
+            var count = await _db.QuerySingleOrDefaultAsync<int>(
                 "p_RestaurantAdisyonAdisyonMutfagaYazKontrol", new { tableID, billNr },
                 commandType: System.Data.CommandType.StoredProcedure);
             // The second check runs only when the first returns zero. Printing is required when
             // either check returns a positive count.
-            if (rval == 0)
+            if (count == 0)
             {
-                rval = await tn.QuerySingleOrDefaultAsync<int>(
+                count = await _db.QuerySingleOrDefaultAsync<int>(
                     "p_RestaurantAdisyonAdisyonMutfagaYazKalemAltKontrol", new { tableID, billNr },
                     commandType: System.Data.CommandType.StoredProcedure);
             }
 
-            return rval > 0;
+            return count > 0;
         }
 
         public async Task ResetPrintRequiredAsync(int tableID, string billNr)
         {
-            await tn.QuerySingleOrDefaultAsync<int>(
+            await _db.QuerySingleOrDefaultAsync<int>(
                 "p_RestaurantAdisyonAdisyonMutfagaTekrarYaz", new { tableID, billNr },
                 commandType: System.Data.CommandType.StoredProcedure);
         }
@@ -259,21 +260,21 @@ namespace RenlaVia.Data.Services
         /// </summary>
         public async Task SetOrderPrintedAs(string billNr, bool printed)
         {
-            await tn.ExecuteAsync(@"
+            await _db.ExecuteAsync(@"
             UPDATE RestaurantAdisyonUst
             SET Yazdirildi = @Printed
             WHERE AdisyonNo = @BillNr", new { billNr, printed });
         }
         public async Task<IEnumerable<MenuOption>> GetMenuOptionsAsync(int productGroupID, int parentProductID)
         {
-            var rval = await tn.QueryAsync(@"
+            var rows = await _db.QueryAsync(@"
             SELECT ID, StokID, StokIsim, Birim, Fiyat, Miktar
             FROM RestaurantUrunGrubuKalemAlt 
             WHERE UrunGrupID = @ProductGroupID 
               AND UstStokID = @ParentProductID",
                 new { ProductGroupID = productGroupID, ParentProductID = parentProductID });
 
-            return rval.Select(i => new MenuOption
+            return rows.Select(i => new MenuOption
             {
                 ID = i.ID,
                 ProductID = i.StokID,

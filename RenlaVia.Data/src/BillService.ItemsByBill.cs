@@ -20,7 +20,7 @@ public partial class BillService
 
         // Deleted lines come back with price and total forced to zero, so they still show but add
         // nothing to the bill.
-        var receive = (await tn.QueryAsync("""
+        var items = (await _db.QueryAsync("""
                 SELECT 
                     RK.ID,
                     RK.MasaID,
@@ -57,12 +57,12 @@ public partial class BillService
                   AND RK.MasaID = @MasaID
                 """, new { MasaID = tableID, AdisyonNo = billNr })).ToList();
 
-        if (receive == null)
+        if (items == null)
             return [];
 
         // Columns absent from the SELECT resolve to null on the dynamic row, so those fields take
         // their fallbacks.
-        return receive.Select(i => new BillItem
+        return items.Select(i => new BillItem
         {
             ID = i.ID,
             TableID = i.MasaID,

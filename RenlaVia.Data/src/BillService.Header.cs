@@ -20,7 +20,7 @@ namespace RenlaVia.Data.Services
             // Although LEFT JOIN is used, the RU filters in WHERE drop tables without an open,
             // non-deleted, non-cancelled bill, so every row returned has a bill. NOLOCK reads can
             // see uncommitted rows.
-            var h = await tn.QueryFirstOrDefaultAsync(@"
+            var row = await _db.QueryFirstOrDefaultAsync(@"
             SELECT 
                 RM.MasaAdi,
                 RU.*,
@@ -58,41 +58,40 @@ namespace RenlaVia.Data.Services
               AND ISNULL(RM.Dolu, 0) = 1", new {MasaID = tableID });
             
             // No matching row means no open bill, reported as null rather than an empty header.
-            if (h is null) return null;
+            if (row is null) return null;
 
             // The row is dynamic, so a column missing from RU.* surfaces only at runtime; null
             // columns take defaults, such as one person and zero amounts.
-            BillHeader head = new BillHeader()
-            {
-                BillID = h.ID,
-                BillNr = h.AdisyonNo,
-                TableID = h.MasaID,
-                TableName = h.MasaAdi,
-                CustomerID = h.CariID,
-                CustomerCode = h.CariKod,
-                CustomerName = h.CariIsim,
-                CustomerAddress = h.CariAdres,
-
-                Description = h.Aciklama,
-                NumberOfPeople = h.KisiSayisi ?? 1,
-                CreatedAt = h.KayitTarihi,
-                CreatedBy = h.KayitYapanKullanici,
-                Canceled = h.IptalEdildi ?? false,
-                Deleted = h.Silindi ?? false,
-                Total = h.Tutar ?? 0,
-                Remaining = Math.Min(h.IndirimliBakiye ?? 0, h.Bakiye ?? 0),
-                Printed = h.Yazdirildi ?? false,
-                WaiterFee = h.Garsoniye ?? 0,
-                WaiterCalled = h.GarsonCagirildi ?? false,
-                BillRequested = h.HesapIstendi ?? false,
-                Approved = h.Onaylandi ?? false,
-                CustomerDiscount = h.CariIskonto ?? 0,
-                ItemCount = h.KalemSayisi == 0 ? null : h.KalemSayisi,
-                PrintItemCount = h.YazdirilacakKalemSayisi == 0 ? null : h.YazdirilacakKalemSayisi,
-            };
             // Remaining is the lower of the discounted item sum and the stored balance, for
             // example 80 when those are 80 and 95. Item counts of zero become null.
-            return head;
+            return new BillHeader()
+            {
+                BillID = row.ID,
+                BillNr = row.AdisyonNo,
+                TableID = row.MasaID,
+                TableName = row.MasaAdi,
+                CustomerID = row.CariID,
+                CustomerCode = row.CariKod,
+                CustomerName = row.CariIsim,
+                CustomerAddress = row.CariAdres,
+
+                Description = row.Aciklama,
+                NumberOfPeople = row.KisiSayisi ?? 1,
+                CreatedAt = row.KayitTarihi,
+                CreatedBy = row.KayitYapanKullanici,
+                Canceled = row.IptalEdildi ?? false,
+                Deleted = row.Silindi ?? false,
+                Total = row.Tutar ?? 0,
+                Remaining = Math.Min(row.IndirimliBakiye ?? 0, row.Bakiye ?? 0),
+                Printed = row.Yazdirildi ?? false,
+                WaiterFee = row.Garsoniye ?? 0,
+                WaiterCalled = row.GarsonCagirildi ?? false,
+                BillRequested = row.HesapIstendi ?? false,
+                Approved = row.Onaylandi ?? false,
+                CustomerDiscount = row.CariIskonto ?? 0,
+                ItemCount = row.KalemSayisi == 0 ? null : row.KalemSayisi,
+                PrintItemCount = row.YazdirilacakKalemSayisi == 0 ? null : row.YazdirilacakKalemSayisi,
+            };
         }
     }
 }

@@ -26,7 +26,7 @@ namespace RenlaVia.Data.Services
             // Rows are dynamic, so column aliases in the SQL must match the member names read
             // below; renaming an alias silently yields null or a runtime binder error. Only rows
             // not yet transferred (Aktarildi null or 0) for this table and bill are returned.
-            var items = (await tn.QueryAsync(@"
+            var items = (await _db.QueryAsync(@"
                 SELECT 
                     RK.ID,
                     RK.MasaID,

@@ -12,18 +12,18 @@ namespace RenlaVia.Data.Services
     {
         /// <summary>
         /// The connection is never opened, closed or disposed here; every method assumes it is
-        /// usable, and CustomerService at 23 is given the same instance.
+        /// usable, and CustomerService in CreateHeaderAsync is given the same instance.
         /// </summary>
-        private IDbConnection tn;
+        private IDbConnection _db;
 
         public async Task<string> CreateHeaderAsync(int tableID, string description, string user)
         {
             try
             {
-                var cusService = new CustomerService(tn);
+                var cusService = new CustomerService(_db);
                 var cus = await cusService.GetDefaultAsync();
 
-                dynamic d = await tn.QuerySingleAsync(
+                dynamic result = await _db.QuerySingleAsync(
                 "p_RestaurantYeniAdisyonAc",
                 new
                 {
@@ -37,7 +37,7 @@ namespace RenlaVia.Data.Services
                 },
                 commandType: CommandType.StoredProcedure);
 
-                return d.AdisyonNo;
+                return result.AdisyonNo;
 
             }
             catch (Exception ex)
@@ -53,7 +53,7 @@ namespace RenlaVia.Data.Services
         /// </summary>
         private async Task<int> NextBillNrAsync()
         {
-            dynamic d = await tn.QuerySingleOrDefaultAsync(@"
+            dynamic parameter = await _db.QuerySingleOrDefaultAsync(@"
             SELECT TOP 1 * 
               FROM Parametreler 
               WHERE Modul = 'Restaurant' 
@@ -61,28 +61,28 @@ namespace RenlaVia.Data.Services
 
             // Throws when the parameter row is missing or its value is null. int.Parse throws if
             // the stored value is not numeric.
-            if (d == null || d?.Deger == null) throw new Exception("Asiyon no icin parametre bulunamadi.");
+            if (parameter == null || parameter?.Deger == null) throw new Exception("Asiyon no icin parametre bulunamadi.");
 
-            int newNumber = int.Parse(d.Deger) + 1;
+            int newNumber = int.Parse(parameter.Deger) + 1;
 
-            int updated = await tn.ExecuteAsync(@"
+            int updated = await _db.ExecuteAsync(@"
             UPDATE Parametreler SET Deger = @AdisyonNo
             WHERE ParametreID = @ParametreID AND Deger = @Deger",
                 new
                 {
-                    d.ParametreID,
-                    d.Deger,
+                    parameter.ParametreID,
+                    parameter.Deger,
                     AdisyonNo = newNumber.ToString()
                 });
 
             return updated == 0 ? await NextBillNrAsync() : newNumber;
         }
         /// <summary>
-        /// Despite the parameter name, tableID is matched against the header row's ID column.
+        /// Updates the header row whose ID is billID.
         /// </summary>
-        public async Task UpdateHeaderAsync(int tableID, int customerID, string customerCode, string customerName, string description, int personCount)
+        public async Task UpdateHeaderAsync(int billID, int customerID, string customerCode, string customerName, string description, int personCount)
         {
-            await tn.ExecuteAsync(@"
+            await _db.ExecuteAsync(@"
             UPDATE RestaurantAdisyonUst 
             SET CariID = @CariID, 
                 CariKod = @CariKod, 
@@ -92,7 +92,7 @@ namespace RenlaVia.Data.Services
             WHERE ID = @ID",
                 new
                 {
-                    ID = tableID,
+                    ID = billID,
                     CariID = customerID,
                     CariKod = customerCode,
                     CariIsim = customerName,
@@ -139,7 +139,7 @@ namespace RenlaVia.Data.Services
                 param.Add("@ParentIndex", 0);
                 param.Add("@IndirimTutari", 0);
 
-                var result = await tn.QueryAsync<int>(
+                var result = await _db.QueryAsync<int>(
                     "p_RestaurantAdisyonKalemEkle",
                     param,
                     commandType: CommandType.StoredProcedure);
@@ -170,7 +170,7 @@ namespace RenlaVia.Data.Services
         {
             // Finds the menu's group through its main-stock row. QuerySingleAsync throws unless
             // exactly one matching row exists.
-            int menuID = await tn.QuerySingleAsync<int>(@"
+            int menuGroupID = await _db.QuerySingleAsync<int>(@"
             SELECT UrunGrupID 
             FROM RestaurantUrunGrubuKalem (NOLOCK)  
             WHERE AnaStok = 1 
@@ -179,7 +179,7 @@ namespace RenlaVia.Data.Services
 
             // AltMiktar counts each component's sub-options. It is read here but never written to
             // the component rows.
-            var items = await tn.QueryAsync(@"
+            var items = await _db.QueryAsync(@"
             SELECT K.*, 
                   (SELECT COUNT(*) 
                    FROM RestaurantUrunGrubuKalemAlt A(NOLOCK) 
@@ -188,13 +188,13 @@ namespace RenlaVia.Data.Services
             FROM RestaurantUrunGrubuKalem K(NOLOCK) 
             WHERE AnaStok = 0 
               AND K.UrunGrupID = @UrunGrupID",
-                new { UrunGrupID = menuID });
+                new { UrunGrupID = menuGroupID });
 
             // The rows are inserted one by one with no transaction, so a failure part way leaves a
             // menu line with only some of its components.
             foreach (var item in items)
             {
-                await tn.ExecuteAsync(@"
+                await _db.ExecuteAsync(@"
                 INSERT INTO RestaurantAdisyonKalemAlt 
                     (MasaID, AdisyonNo, KalemID, KalemAltID, Tip, Aktif) 
                 VALUES

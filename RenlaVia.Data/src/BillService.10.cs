@@ -1,4 +1,0 @@
-namespace RenlaVia.Data.Services;
-public partial class BillService
-{
-}
