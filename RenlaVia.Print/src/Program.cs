@@ -14,10 +14,10 @@ namespace RenlaVia.Print
         private static async Task Main()
         {
             byte maxNumberOfServerInstances = 1; //Make changes carefully!
-            int test = 0; //1->Test 0->Normal
+            int testMode = 0; //1->Test 0->Normal
             bool printTest = false;
 
-            if (test == 1)
+            if (testMode == 1)
             {
                 TestPrint();
                 Console.WriteLine("Çıkış için Enter tuşuna basın...");
@@ -25,7 +25,7 @@ namespace RenlaVia.Print
             }
             else
             {
-                using (var server = new NamedPipeServerStream("minetra-printing-pipe", PipeDirection.InOut, maxNumberOfServerInstances, PipeTransmissionMode.Byte, PipeOptions.Asynchronous))
+                using (var server = new NamedPipeServerStream(SharedConsts.PrintingPipeName, PipeDirection.InOut, maxNumberOfServerInstances, PipeTransmissionMode.Byte, PipeOptions.Asynchronous))
                 {
                     try
                     {
@@ -41,13 +41,13 @@ namespace RenlaVia.Print
                             if (bytesRead == 0) break; // the client has gone (Mono keeps IsConnected true)
                             // A job longer than the buffer, or sent in parts, is read on until its last field (Test) is whole.
                             received.Write(buffer, 0, bytesRead);
-                            string receivedJson = Encoding.UTF8.GetString(received.ToArray());
-                            if (receivedJson.Split('|').Length < 7 || !receivedJson.EndsWith("True") && !receivedJson.EndsWith("False")) continue;
+                            string receivedText = Encoding.UTF8.GetString(received.ToArray());
+                            if (receivedText.Split('|').Length < 7 || !receivedText.EndsWith("True") && !receivedText.EndsWith("False")) continue;
                             received.SetLength(0);
 
-                            if (!string.IsNullOrWhiteSpace(receivedJson))
+                            if (!string.IsNullOrWhiteSpace(receivedText))
                             {
-                                PrintInfo printInfo = PrintInfo.Deserialize(receivedJson);
+                                PrintInfo printInfo = PrintInfo.Deserialize(receivedText);
                                 printTest = printInfo.Test;
                                 string result = Print(printInfo);
 
@@ -71,7 +71,7 @@ namespace RenlaVia.Print
             {
                 TableID = 5,
                 BillNr = "14713",
-                DesignCode = "ORDER",
+                DesignCode = DesignCode.Order,
                 ConnectionString = "Server=203.0.113.10,1453;Database=RESTAURANT;User Id=sa;Password=<PASSWORD>;TrustServerCertificate=True;",
                 Repeat = false,
                 Test = true,
@@ -94,10 +94,10 @@ namespace RenlaVia.Print
                 connection.Open();
                 switch (printInfo.DesignCode)
                 {
-                    case "BILL":
+                    case DesignCode.Bill:
                         YKUtilss.HizliMenuOnizleme(string.Format("{0}|{1}#admin", printInfo.TableID, printInfo.BillNr), "IDRestaurantYazdir", true, cmd, "admin", printInfo.CompanyCode);
                         break;
-                    case "ORDER":
+                    case DesignCode.Order:
                         YKUtilss.HizliMenuOnizleme(string.Format("{0}|{1}#admin", printInfo.TableID, printInfo.BillNr), "IDRestaurantYazdirMutfak", true, cmd, "admin", printInfo.CompanyCode);
                         break;
                     default:
