@@ -34,8 +34,8 @@ namespace RenlaVia.Win
             label3 = new System.Windows.Forms.Label();
             label2 = new System.Windows.Forms.Label();
             label1 = new System.Windows.Forms.Label();
-            notifyIcon1 = new System.Windows.Forms.NotifyIcon(components);
-            contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(components);
+            trayIcon = new System.Windows.Forms.NotifyIcon(components);
+            trayMenu = new System.Windows.Forms.ContextMenuStrip(components);
             ShowForm = new System.Windows.Forms.ToolStripMenuItem();
             toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
             ExitApp = new System.Windows.Forms.ToolStripMenuItem();
@@ -43,7 +43,7 @@ namespace RenlaVia.Win
             pageSettings = new System.Windows.Forms.TabPage();
             groupBox5 = new System.Windows.Forms.GroupBox();
             radioTest = new System.Windows.Forms.RadioButton();
-            radioButton1 = new System.Windows.Forms.RadioButton();
+            radioDefinedPrinters = new System.Windows.Forms.RadioButton();
             groupBox4 = new System.Windows.Forms.GroupBox();
             lblStatus = new System.Windows.Forms.Label();
             btnToggleService = new System.Windows.Forms.Button();
@@ -76,7 +76,7 @@ namespace RenlaVia.Win
             txtLog = new System.Windows.Forms.RichTextBox();
             btnShowLogHistory = new System.Windows.Forms.Button();
             panel1.SuspendLayout();
-            contextMenuStrip1.SuspendLayout();
+            trayMenu.SuspendLayout();
             tab.SuspendLayout();
             pageSettings.SuspendLayout();
             groupBox5.SuspendLayout();
@@ -136,21 +136,21 @@ namespace RenlaVia.Win
             label1.TabIndex = 0;
             label1.Text = "Flap Restaurant Servis 3.0";
             // 
-            // notifyIcon1
+            // trayIcon
             // 
-            notifyIcon1.BalloonTipIcon = System.Windows.Forms.ToolTipIcon.Info;
-            notifyIcon1.BalloonTipTitle = "Flap Servis";
-            notifyIcon1.ContextMenuStrip = contextMenuStrip1;
-            notifyIcon1.Icon = (System.Drawing.Icon)resources.GetObject("notifyIcon1.Icon");
-            notifyIcon1.Text = "Flap Servis 3.0";
-            notifyIcon1.Visible = true;
+            trayIcon.BalloonTipIcon = System.Windows.Forms.ToolTipIcon.Info;
+            trayIcon.BalloonTipTitle = "Flap Servis";
+            trayIcon.ContextMenuStrip = trayMenu;
+            trayIcon.Icon = (System.Drawing.Icon)resources.GetObject("trayIcon.Icon");
+            trayIcon.Text = "Flap Servis 3.0";
+            trayIcon.Visible = true;
             // 
-            // contextMenuStrip1
+            // trayMenu
             // 
-            contextMenuStrip1.ImageScalingSize = new System.Drawing.Size(20, 20);
-            contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { ShowForm, toolStripSeparator1, ExitApp });
-            contextMenuStrip1.Name = "contextMenuStrip1";
-            contextMenuStrip1.Size = new System.Drawing.Size(225, 62);
+            trayMenu.ImageScalingSize = new System.Drawing.Size(20, 20);
+            trayMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { ShowForm, toolStripSeparator1, ExitApp });
+            trayMenu.Name = "trayMenu";
+            trayMenu.Size = new System.Drawing.Size(225, 62);
             // 
             // ShowForm
             // 
@@ -208,7 +208,7 @@ namespace RenlaVia.Win
             // 
             groupBox5.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             groupBox5.Controls.Add(radioTest);
-            groupBox5.Controls.Add(radioButton1);
+            groupBox5.Controls.Add(radioDefinedPrinters);
             groupBox5.Location = new System.Drawing.Point(7, 261);
             groupBox5.Name = "groupBox5";
             groupBox5.Size = new System.Drawing.Size(640, 67);
@@ -226,21 +226,21 @@ namespace RenlaVia.Win
             radioTest.TabIndex = 1;
             radioTest.Text = "Test yazıcısı (PDF)";
             radioTest.UseVisualStyleBackColor = true;
-            radioTest.CheckedChanged += radioButton1_CheckedChanged;
+            radioTest.CheckedChanged += printerRadios_CheckedChanged;
             // 
-            // radioButton1
+            // radioDefinedPrinters
             // 
-            radioButton1.AutoSize = true;
-            radioButton1.Checked = true;
-            radioButton1.Location = new System.Drawing.Point(6, 28);
-            radioButton1.Margin = new System.Windows.Forms.Padding(2, 1, 2, 1);
-            radioButton1.Name = "radioButton1";
-            radioButton1.Size = new System.Drawing.Size(203, 24);
-            radioButton1.TabIndex = 0;
-            radioButton1.TabStop = true;
-            radioButton1.Text = "Tanımlı yazıcılar (önerilen)";
-            radioButton1.UseVisualStyleBackColor = true;
-            radioButton1.CheckedChanged += radioButton1_CheckedChanged;
+            radioDefinedPrinters.AutoSize = true;
+            radioDefinedPrinters.Checked = true;
+            radioDefinedPrinters.Location = new System.Drawing.Point(6, 28);
+            radioDefinedPrinters.Margin = new System.Windows.Forms.Padding(2, 1, 2, 1);
+            radioDefinedPrinters.Name = "radioDefinedPrinters";
+            radioDefinedPrinters.Size = new System.Drawing.Size(203, 24);
+            radioDefinedPrinters.TabIndex = 0;
+            radioDefinedPrinters.TabStop = true;
+            radioDefinedPrinters.Text = "Tanımlı yazıcılar (önerilen)";
+            radioDefinedPrinters.UseVisualStyleBackColor = true;
+            radioDefinedPrinters.CheckedChanged += printerRadios_CheckedChanged;
             // 
             // groupBox4
             // 
@@ -616,7 +616,7 @@ namespace RenlaVia.Win
             Resize += ServerConfig_Resize;
             panel1.ResumeLayout(false);
             panel1.PerformLayout();
-            contextMenuStrip1.ResumeLayout(false);
+            trayMenu.ResumeLayout(false);
             tab.ResumeLayout(false);
             pageSettings.ResumeLayout(false);
             groupBox5.ResumeLayout(false);
@@ -642,8 +642,8 @@ namespace RenlaVia.Win
         private Label label2;
         private Label label1;
         private Label label3;
-        private NotifyIcon notifyIcon1;
-        private ContextMenuStrip contextMenuStrip1;
+        private NotifyIcon trayIcon;
+        private ContextMenuStrip trayMenu;
         private ToolStripMenuItem ShowForm;
         private ToolStripSeparator toolStripSeparator1;
         private ToolStripMenuItem ExitApp;
@@ -658,7 +658,7 @@ namespace RenlaVia.Win
         private RichTextBox txtLog;
         private GroupBox groupBox5;
         private RadioButton radioTest;
-        private RadioButton radioButton1;
+        private RadioButton radioDefinedPrinters;
         private GroupBox groupBox4;
         private Label lblStatus;
         private Button btnToggleService;

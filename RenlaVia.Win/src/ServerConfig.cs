@@ -117,10 +117,10 @@ namespace RenlaVia.Win
 			Application.DoEvents();
 		}
 
-		private void AddLog(string e)
+		private void AddLog(string log)
 		{
 			// New entries go on top, so the newest line is always first.
-			txtLog.Text = e + txtLog.Text;
+			txtLog.Text = log + txtLog.Text;
 
 			Application.DoEvents();
 		}
@@ -262,7 +262,7 @@ namespace RenlaVia.Win
 			}
 		}
 
-		private void radioButton1_CheckedChanged(object sender, EventArgs e)
+		private void printerRadios_CheckedChanged(object sender, EventArgs e)
 		{
 			PrintServiceClient.TestPrint = radioTest.Checked;
 		}
@@ -301,7 +301,7 @@ namespace RenlaVia.Win
 			_exiting = true;
 
 			// Hiding the tray icon before exit keeps it from lingering in the notification area.
-			notifyIcon1.Visible = false;
+			trayIcon.Visible = false;
 			Application.DoEvents();
 
 			Application.Exit();
@@ -395,12 +395,12 @@ namespace RenlaVia.Win
 				}
 
 				using var sysDb = new FlapDb();
-				var permissions = new MobilePermissionService(sysDb.Connection);
+				var permissionService = new MobilePermissionService(sysDb.Connection);
 				// ConfigureAwait(false) can move the rest of this method off the UI thread, which
 				// is why the list updates below check InvokeRequired.
-				await permissions.LoginAsync(txtUserName.Text, txtPassword.Text).ConfigureAwait(false);
+				await permissionService.LoginAsync(txtUserName.Text, txtPassword.Text).ConfigureAwait(false);
 
-				var users = await permissions.GetUsersAsync().ConfigureAwait(false);
+				var users = await permissionService.GetUsersAsync().ConfigureAwait(false);
 				// Index 0 is always the default entry. The copy button and CopyFromDefault depend
 				// on that. Users with a null name appear under a placeholder.
 				var usersList = new List<string>()
@@ -445,7 +445,6 @@ namespace RenlaVia.Win
 			try
 			{
 				var selectedUser = default(string);
-				var selectedIndex = 0;
 
 				userList.Invoke(new Action(() =>
 				{
@@ -455,16 +454,13 @@ namespace RenlaVia.Win
 					// With no selection (-1) the default entry at index 0 is loaded. The throw
 					// above escapes Invoke and lands in the catch, which resets to a fresh
 					// MobilePermissions.
-					selectedIndex = Math.Max(userList.SelectedIndex, 0);
-					selectedUser = userList.Items[selectedIndex]?.ToString();
+					selectedUser = userList.Items[Math.Max(userList.SelectedIndex, 0)]?.ToString();
 				}));
 
 				using var sysDb = new FlapDb();
-				var permissions = await new MobilePermissionService(sysDb.Connection)
+				_selectedPermissions = await new MobilePermissionService(sysDb.Connection)
 					.GetPermissionsAsync(selectedUser ?? "")
 					.ConfigureAwait(false);
-
-				_selectedPermissions = permissions;
 			}
 			catch (Exception ex)
 			{
@@ -527,7 +523,7 @@ namespace RenlaVia.Win
 			}
 		}
 
-		private void SetChecked(int key, bool value)
+		private void SetChecked(int index, bool value)
 		{
 			try
 			{
@@ -535,13 +531,13 @@ namespace RenlaVia.Win
 				{
 					permissionsList.Invoke(new Action(() =>
 					{
-						permissionsList.SetItemChecked(key, value);
+						permissionsList.SetItemChecked(index, value);
 
 					}));
 				}
 				else
 				{
-					permissionsList.SetItemChecked(key, value);
+					permissionsList.SetItemChecked(index, value);
 				}
 
 				// Every SetChecked call also restarts the cache and blocks until it finishes, so
@@ -597,10 +593,8 @@ namespace RenlaVia.Win
 				}
 
 				using var sysDb = new FlapDb();
-				var permission = new MobilePermissionService(sysDb.Connection);
-
 				// Waited for here, so that a failed save can still refuse the tick below.
-				permission.SetPermissionAsync(permissionKey,
+				new MobilePermissionService(sysDb.Connection).SetPermissionAsync(permissionKey,
 					e.NewValue == CheckState.Checked,
 					userList.Items[userList.SelectedIndex].ToString()
 				).ConfigureAwait(false).GetAwaiter().GetResult();
@@ -649,17 +643,17 @@ namespace RenlaVia.Win
 			try
 			{
 				using var sysDb = new FlapDb();
-				var permissions = new MobilePermissionService(sysDb.Connection);
+				var permissionService = new MobilePermissionService(sysDb.Connection);
 
 				// Index 0 is the default entry; every entry after it is a user.
 				var defaultUserName = userList.Items[0].ToString();
 				var userNames = userList.Items.Cast<object>().Skip(1).Select(i => i.ToString()).ToList();
 
-				var defaultPermissions = await permissions.GetPermissionsAsync(defaultUserName).ConfigureAwait(false);
+				var defaultPermissions = await permissionService.GetPermissionsAsync(defaultUserName).ConfigureAwait(false);
 
 				foreach (var userName in userNames)
 				{
-					await SetPermissionsAsync(permissions, defaultPermissions, userName).ConfigureAwait(false);
+					await SetPermissionsAsync(permissionService, defaultPermissions, userName).ConfigureAwait(false);
 				}
 
 				_selectedPermissions = defaultPermissions;
@@ -683,7 +677,7 @@ namespace RenlaVia.Win
 				var userName = default(string);
 				var defaultUserName = default(string);
 				using var sysDb = new FlapDb();
-				var permissions = new MobilePermissionService(sysDb.Connection);
+				var permissionService = new MobilePermissionService(sysDb.Connection);
 
 				if (userList.InvokeRequired)
 				{
@@ -704,9 +698,9 @@ namespace RenlaVia.Win
 					return;
 				}
 
-				var defaultPermissions = await permissions.GetPermissionsAsync(defaultUserName);
+				var defaultPermissions = await permissionService.GetPermissionsAsync(defaultUserName);
 
-				await SetPermissionsAsync(permissions, defaultPermissions, userName).ConfigureAwait(false);
+				await SetPermissionsAsync(permissionService, defaultPermissions, userName).ConfigureAwait(false);
 
 				// The copied defaults become the current set, so LoadPermissionsUI shows them
 				// without reading the database again.
@@ -724,21 +718,21 @@ namespace RenlaVia.Win
 			}
 		}
 
-		private static async Task SetPermissionsAsync(MobilePermissionService permissions, MobilePermissions defaultPermissions, string userName)
+		private static async Task SetPermissionsAsync(MobilePermissionService permissionService, MobilePermissions defaultPermissions, string userName)
 		{
-			await permissions.SetPermissionAsync("MasaIptalEdebilsin", defaultPermissions.AllowCancelTable, userName).ConfigureAwait(false);
-			await permissions.SetPermissionAsync("MasaAktarabilsin", defaultPermissions.AllowTransferTable, userName).ConfigureAwait(false);
-			await permissions.SetPermissionAsync("HesapAlabilsin", defaultPermissions.AllowCollectPayment, userName).ConfigureAwait(false);
-			await permissions.SetPermissionAsync("HesapYazdirabilsin", defaultPermissions.AllowPrintCheck, userName).ConfigureAwait(false);
-			await permissions.SetPermissionAsync("FiyatDegistirebilsin", defaultPermissions.AllowChangePrice, userName).ConfigureAwait(false);
-			await permissions.SetPermissionAsync("IndirimYapabilsin", defaultPermissions.AllowDiscount, userName).ConfigureAwait(false);
-			await permissions.SetPermissionAsync("FiyatDegistirebilsin", defaultPermissions.AllowChangePrice, userName).ConfigureAwait(false);
-			await permissions.SetPermissionAsync("IkramYapabilsin", defaultPermissions.AllowOfferTreat, userName).ConfigureAwait(false);
-			await permissions.SetPermissionAsync("IptalEdebilsin", defaultPermissions.AllowCancel, userName).ConfigureAwait(false);
-			await permissions.SetPermissionAsync("YazdirilaniIptalEdebilsin", defaultPermissions.AllowCancelPrinted, userName).ConfigureAwait(false);
-			await permissions.SetPermissionAsync("MiktarGorebilsin", defaultPermissions.AllowViewQuantity, userName).ConfigureAwait(false);
-			await permissions.SetPermissionAsync("TumMasalaraMudehaleEdebilsin", defaultPermissions.AllowManageAllTables, userName).ConfigureAwait(false);
-			await permissions.SetPermissionAsync("TekrarYazdirabilsin", defaultPermissions.AllowReprint, userName).ConfigureAwait(false);
+			await permissionService.SetPermissionAsync("MasaIptalEdebilsin", defaultPermissions.AllowCancelTable, userName).ConfigureAwait(false);
+			await permissionService.SetPermissionAsync("MasaAktarabilsin", defaultPermissions.AllowTransferTable, userName).ConfigureAwait(false);
+			await permissionService.SetPermissionAsync("HesapAlabilsin", defaultPermissions.AllowCollectPayment, userName).ConfigureAwait(false);
+			await permissionService.SetPermissionAsync("HesapYazdirabilsin", defaultPermissions.AllowPrintCheck, userName).ConfigureAwait(false);
+			await permissionService.SetPermissionAsync("FiyatDegistirebilsin", defaultPermissions.AllowChangePrice, userName).ConfigureAwait(false);
+			await permissionService.SetPermissionAsync("IndirimYapabilsin", defaultPermissions.AllowDiscount, userName).ConfigureAwait(false);
+			await permissionService.SetPermissionAsync("FiyatDegistirebilsin", defaultPermissions.AllowChangePrice, userName).ConfigureAwait(false);
+			await permissionService.SetPermissionAsync("IkramYapabilsin", defaultPermissions.AllowOfferTreat, userName).ConfigureAwait(false);
+			await permissionService.SetPermissionAsync("IptalEdebilsin", defaultPermissions.AllowCancel, userName).ConfigureAwait(false);
+			await permissionService.SetPermissionAsync("YazdirilaniIptalEdebilsin", defaultPermissions.AllowCancelPrinted, userName).ConfigureAwait(false);
+			await permissionService.SetPermissionAsync("MiktarGorebilsin", defaultPermissions.AllowViewQuantity, userName).ConfigureAwait(false);
+			await permissionService.SetPermissionAsync("TumMasalaraMudehaleEdebilsin", defaultPermissions.AllowManageAllTables, userName).ConfigureAwait(false);
+			await permissionService.SetPermissionAsync("TekrarYazdirabilsin", defaultPermissions.AllowReprint, userName).ConfigureAwait(false);
 		}
 
 		private void chkIsMobileUser_CheckedChanged(object sender, EventArgs e)
@@ -787,10 +781,8 @@ namespace RenlaVia.Win
 		private async Task SetIsMobileUser()
 		{
 			using var sysDb = new FlapDb();
-			var permission = new MobilePermissionService(sysDb.Connection);
-
 			// "MobilKullanici" is stored apart from the twelve list permissions.
-			await permission.SetPermissionAsync("MobilKullanici",
+			await new MobilePermissionService(sysDb.Connection).SetPermissionAsync("MobilKullanici",
 				chkIsMobileUser.Checked,
 				userList.Items[userList.SelectedIndex].ToString()
 			).ConfigureAwait(false);

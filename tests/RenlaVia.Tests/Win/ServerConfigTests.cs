@@ -351,7 +351,7 @@ public class ServerConfigTests : IDisposable
 
         Call(() => C<RadioButton>(form, "radioTest").Checked = true);
         Assert.True(PrintServiceClient.TestPrint);
-        Call(() => C<RadioButton>(form, "radioButton1").Checked = true);
+        Call(() => C<RadioButton>(form, "radioDefinedPrinters").Checked = true);
         Assert.False(PrintServiceClient.TestPrint);
     }
 
