@@ -259,7 +259,7 @@ namespace MineTra
             this.simpleButton1.Size = new System.Drawing.Size(107, 23);
             this.simpleButton1.TabIndex = 12;
             this.simpleButton1.Text = "Seçili Kısıtı Kaldır";
-            this.simpleButton1.Click += new System.EventHandler(this.simpleButton1_Click_1);
+            this.simpleButton1.Click += new System.EventHandler(this.simpleButton1_Click);
             // 
             // txtOperator
             // 
@@ -352,7 +352,7 @@ namespace MineTra
             this.btnKisitEkle.Size = new System.Drawing.Size(75, 23);
             this.btnKisitEkle.TabIndex = 9;
             this.btnKisitEkle.Text = "Kısıt Ekle";
-            this.btnKisitEkle.Click += new System.EventHandler(this.simpleButton1_Click);
+            this.btnKisitEkle.Click += new System.EventHandler(this.btnKisitEkle_Click);
             // 
             // txtKolonlar
             // 
@@ -473,7 +473,7 @@ namespace MineTra
             this.barLargeButtonItem1.ItemAppearance.Normal.Options.UseFont = true;
             this.barLargeButtonItem1.LargeGlyph = ((System.Drawing.Image)(resources.GetObject("barLargeButtonItem1.LargeGlyph")));
             this.barLargeButtonItem1.Name = "barLargeButtonItem1";
-            this.barLargeButtonItem1.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barLargeButtonItem1_ItemClick_1);
+            this.barLargeButtonItem1.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barLargeButtonItem1_ItemClick);
             // 
             // txtRaporListesi
             // 
@@ -495,7 +495,7 @@ namespace MineTra
             this.txtCikis.ItemAppearance.Normal.Options.UseFont = true;
             this.txtCikis.LargeGlyph = global::MineTra.Properties.Resources.cikis;
             this.txtCikis.Name = "txtCikis";
-            this.txtCikis.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barLargeButtonItem1_ItemClick);
+            this.txtCikis.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.txtCikis_ItemClick);
             // 
             // barDockControlTop
             // 

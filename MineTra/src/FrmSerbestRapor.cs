@@ -450,7 +450,7 @@ namespace MineTra
                         break;
                 }
 
-                string deger = "";
+                string kosul = "";
                 switch (Convert.ToString(_satir["Operator"]))
                 {
                     case "Eşit":
@@ -458,29 +458,29 @@ namespace MineTra
                         // plus 32 characters, 34 in all. Names stay unique even when the same
                         // column is filtered twice.
                         string g1 = Guid.NewGuid().ToString().Replace("-", "");
-                        deger = " = @A" + g1;
+                        kosul = " = @A" + g1;
                         Sorgu.Parameters.AddWithValue("@A" + g1, degerobject);
                         break;
                     case "Eşit Değil":
                         string g2 = Guid.NewGuid().ToString().Replace("-", "");
-                        deger = " <> @A" + g2;
+                        kosul = " <> @A" + g2;
                         Sorgu.Parameters.AddWithValue("@A" + g2, degerobject);
                         break;
                     case "İçerisinde Ara":
                         string g3 = Guid.NewGuid().ToString().Replace("-", "");
                         // The wildcards are added on the server around the parameter. For example,
                         // the value "abc" matches "xabcx".
-                        deger = " LIKE '%'+@A" + g3 + "+'%' ";
+                        kosul = " LIKE '%'+@A" + g3 + "+'%' ";
                         Sorgu.Parameters.AddWithValue("@A" + g3, degerobject);
                         break;
                     case "Büyük":
                         string g4 = Guid.NewGuid().ToString().Replace("-", "");
-                        deger = " > @A" + g4;
+                        kosul = " > @A" + g4;
                         Sorgu.Parameters.AddWithValue("@A" + g4, degerobject);
                         break;
                     case "Küçük":
                         string g5 = Guid.NewGuid().ToString().Replace("-", "");
-                        deger = " < @A" + g5;
+                        kosul = " < @A" + g5;
                         Sorgu.Parameters.AddWithValue("@A" + g5, degerobject);
                         break;
                     default:
@@ -488,7 +488,7 @@ namespace MineTra
                 }
                 // The column name comes from the row's KolonIsmi, and the value is always bound
                 // through a parameter.
-                Sorgu.CommandText += " and " + _satir["KolonIsmi"] + deger;
+                Sorgu.CommandText += " and " + _satir["KolonIsmi"] + kosul;
 
             }
 
@@ -544,7 +544,7 @@ namespace MineTra
         /// This is the "Kısıt Ekle" handler. It appends one constraint built from the three editors
         /// on the Kısıt page.
         /// </summary>
-        private void simpleButton1_Click(object sender, EventArgs e)
+        private void btnKisitEkle_Click(object sender, EventArgs e)
         {
 
             DataRow _yenisatir = dtkisit.NewRow();
@@ -554,7 +554,7 @@ namespace MineTra
             _yenisatir["Deger"] = txtDeger.Text;
             // The YKKolon is kept with the row so SorguOlustur can read the column type. KolonIsmi
             // is the text that goes into the SQL.
-            _yenisatir["Kolon"] = (YKKolon)txtKolonlar.SelectedItem;
+            _yenisatir["Kolon"] = txtKolonlar.SelectedItem;
 
             dtkisit.Rows.Add(_yenisatir);
             Int32 i = 1;
@@ -585,7 +585,7 @@ namespace MineTra
         /// <summary>
         /// This is the handler for txtCikis (Kapat).
         /// </summary>
-        private void barLargeButtonItem1_ItemClick(object sender, ItemClickEventArgs e)
+        private void txtCikis_ItemClick(object sender, ItemClickEventArgs e)
         {
             this.Close();
         }
@@ -625,7 +625,7 @@ namespace MineTra
         /// This is the "Seçili Kısıtı Kaldır" handler. It finds the row by its Sira value rather
         /// than by the grid row handle.
         /// </summary>
-        private void simpleButton1_Click_1(object sender, EventArgs e)
+        private void simpleButton1_Click(object sender, EventArgs e)
         {
             // FocusedRowHandle is negative when no data row is focused.
             if (gvKisit.FocusedRowHandle >= 0)
@@ -648,7 +648,7 @@ namespace MineTra
         /// A positive Tag means the report was saved before and is updated in place. Otherwise a
         /// name is asked for first.
         /// </summary>
-        private void barLargeButtonItem1_ItemClick_1(object sender, ItemClickEventArgs e)
+        private void barLargeButtonItem1_ItemClick(object sender, ItemClickEventArgs e)
         {
             try
             {
@@ -686,7 +686,7 @@ namespace MineTra
         /// Example: selected columns A and B are stored as "A,B,". The constraint table is stored
         /// in serialized form.
         /// </summary>
-        private void RaporKaydet(string deger)
+        private void RaporKaydet(string raporIsmi)
         {
             string kolonlar = ""; 
             foreach (YKKolon kolon in LVKolonlar.SelectedItems)
@@ -705,7 +705,7 @@ namespace MineTra
             Sorgu.CommandText = "p_SerbestRaporKaydet";
             // Tag starts as "-1", which converts to -1, for a report that has not been saved yet.
             Sorgu.Parameters.AddWithValue("@ID", Convert.ToInt32(this.Tag));
-            Sorgu.Parameters.AddWithValue("@RaporIsmi", deger);
+            Sorgu.Parameters.AddWithValue("@RaporIsmi", raporIsmi);
             Sorgu.Parameters.AddWithValue("@ViewIsmi", Convert.ToString(LVViewListesi.SelectedItem));
             Sorgu.Parameters.AddWithValue("@Kolon", kolonlar);
             Sorgu.Parameters.AddWithValue("@Toplam", toplamlar);

@@ -14,22 +14,20 @@ namespace MineTra
             if (fieldAccessors[0].StartsWith("FaturaStokBilgileri") || fieldAccessors[0].StartsWith("StokBirimleri") || fieldAccessors[0].StartsWith("StokFiyatlariAlis") || fieldAccessors[0].StartsWith("StokFiyatlariSatis") || fieldAccessors[0].StartsWith("StokTedarikci") || fieldAccessors[0].StartsWith("StokBelge") || fieldAccessors[0].StartsWith("CariFirmaCalisanlari") || fieldAccessors[0].StartsWith("CariBankaHesaplari") || fieldAccessors[0].StartsWith("KasaHareketleri") || fieldAccessors[0].StartsWith("MasrafFisiStokBilgileri"))
                 return null;
 
-            string s = fieldAccessors[fieldAccessors.Length - 1];
-                        
-            return ChangeNames(s);
+            return ChangeNames(fieldAccessors[fieldAccessors.Length - 1]);
         }
 
         public string ChangeNames(string name)
         {
             string newName = string.Empty;
-            bool previousUpper = false;
+            bool previousLower = false;
             foreach (char c in name)
             {
-                if (char.IsUpper(c) && previousUpper)
+                if (char.IsUpper(c) && previousLower)
                     newName += string.Format(" {0}", c);
                 else
                     newName += c;
-                previousUpper = char.IsLower(c);
+                previousLower = char.IsLower(c);
             }
             return newName;
         }   

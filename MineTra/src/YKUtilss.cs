@@ -22,9 +22,9 @@ namespace MineTra
         /// </summary>
         public static void HizliMenuOnizleme(string bilgi, string tasarim, bool yazdir, SqlCommand sorgu, string kullanici, string sirketKodu)
         {
-            var p = bilgi.Split('|', '#');
-            int masaID = int.Parse(p[0]);
-            string adisyonNo = p[1];
+            var parcalar = bilgi.Split('|', '#');
+            int masaID = int.Parse(parcalar[0]);
+            string adisyonNo = parcalar[1];
             bool mutfak = tasarim == "IDRestaurantYazdirMutfak";
             if (!mutfak && tasarim != "IDRestaurantYazdir")
                 throw new ArgumentException("Bilinmeyen tasarım: " + tasarim);
@@ -46,7 +46,7 @@ namespace MineTra
             {
                 mutfak ? "MUTFAK SİPARİŞİ" : "ADİSYON",
                 $"Masa: {ust["MasaAdi"]}   Adisyon No: {ust["AdisyonNo"]}",
-                $"Tarih: {(mutfak ? DateTime.Now : ust["KayitTarihi"]):dd.MM.yyyy HH:mm}" + (mutfak ? $"   Garson: {p[2]}" : ""),
+                $"Tarih: {(mutfak ? DateTime.Now : ust["KayitTarihi"]):dd.MM.yyyy HH:mm}" + (mutfak ? $"   Garson: {parcalar[2]}" : ""),
                 new string('-', 60)
             };
             if (mutfak)

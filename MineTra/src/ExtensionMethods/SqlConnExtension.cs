@@ -34,8 +34,8 @@ namespace MineTra.ExtensionMethods
                 cmd.Connection = connection;
                 // A connection that was already open is left open. One opened here is closed in
                 // the finally block, so a caller's open connection and its state are kept.
-                bool ct = connection.State == System.Data.ConnectionState.Open;
-                if (!ct)
+                bool wasOpen = connection.State == System.Data.ConnectionState.Open;
+                if (!wasOpen)
                     connection.Open();
 
                 try
@@ -59,7 +59,7 @@ namespace MineTra.ExtensionMethods
                 }
                 finally
                 {
-                    if (!ct)
+                    if (!wasOpen)
                         connection.Close();
                 }
 
@@ -81,8 +81,8 @@ namespace MineTra.ExtensionMethods
             using (var cmd = new Microsoft.Data.SqlClient.SqlCommand(select))
             {
                 cmd.Connection = connection;
-                bool ct = connection.State == System.Data.ConnectionState.Open;
-                if (!ct)
+                bool wasOpen = connection.State == System.Data.ConnectionState.Open;
+                if (!wasOpen)
                     connection.Open();
 
                 try
@@ -103,7 +103,7 @@ namespace MineTra.ExtensionMethods
                 }
                 finally
                 {
-                    if (!ct)
+                    if (!wasOpen)
                         connection.Close();
                 }
             }
@@ -125,8 +125,8 @@ namespace MineTra.ExtensionMethods
             using (var cmd = new Microsoft.Data.SqlClient.SqlCommand(select))
             {
                 cmd.Connection = connection;
-                bool ct = connection.State == System.Data.ConnectionState.Open;
-                if (!ct)
+                bool wasOpen = connection.State == System.Data.ConnectionState.Open;
+                if (!wasOpen)
                     connection.Open();
 
                 try
@@ -159,7 +159,7 @@ namespace MineTra.ExtensionMethods
                 }
                 finally
                 {
-                    if (!ct)
+                    if (!wasOpen)
                         connection.Close();
                 }
 
@@ -192,8 +192,8 @@ namespace MineTra.ExtensionMethods
             using (var cmd = new Microsoft.Data.SqlClient.SqlCommand(select))
             {
                 cmd.Connection = connection;
-                bool ct = connection.State == System.Data.ConnectionState.Open;
-                if (!ct)
+                bool wasOpen = connection.State == System.Data.ConnectionState.Open;
+                if (!wasOpen)
                     connection.Open();
 
                 try
@@ -220,7 +220,7 @@ namespace MineTra.ExtensionMethods
                 }
                 finally
                 {
-                    if (!ct)
+                    if (!wasOpen)
                         connection.Close();
                 }
 
@@ -245,8 +245,8 @@ namespace MineTra.ExtensionMethods
             using (var cmd = new Microsoft.Data.SqlClient.SqlCommand(cmdText))
             {
                 cmd.Connection = connection;
-                bool ct = connection.State == System.Data.ConnectionState.Open;
-                if (!ct)
+                bool wasOpen = connection.State == System.Data.ConnectionState.Open;
+                if (!wasOpen)
                     connection.Open();
 
                 // A transaction is begun only when asked. With an already open connection that has
@@ -281,7 +281,7 @@ namespace MineTra.ExtensionMethods
                     if (tran != null)
                         tran.Dispose();
 
-                    if (!ct)
+                    if (!wasOpen)
                         connection.Close();
                 }
 
@@ -298,8 +298,8 @@ namespace MineTra.ExtensionMethods
             using (var cmd = new Microsoft.Data.SqlClient.SqlCommand(cmdText))
             {
                 cmd.Connection = connection;
-                bool ct = connection.State == System.Data.ConnectionState.Open;
-                if (!ct)
+                bool wasOpen = connection.State == System.Data.ConnectionState.Open;
+                if (!wasOpen)
                     connection.Open();
 
 
@@ -310,7 +310,7 @@ namespace MineTra.ExtensionMethods
                 }
                 finally
                 {
-                    if (!ct)
+                    if (!wasOpen)
                         connection.Close();
                 }
 
@@ -333,14 +333,14 @@ namespace MineTra.ExtensionMethods
         /// <param name="schema">DataReader schema</param>
         private static Dictionary<string, PropertyInfo> GetMappings<T>(System.Data.DataTable schema) where T : class, new()
         {
-            var p = typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance).ToList();
+            var properties = typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance).ToList();
 
             var mappings = new Dictionary<string, PropertyInfo>();
 
             foreach (System.Data.DataRow col in schema.Rows)
             {
                 // Exact, case-sensitive name match. The first matching property wins.
-                var prop = p.FirstOrDefault(i => i.Name == (string)col["ColumnName"]);
+                var prop = properties.FirstOrDefault(i => i.Name == (string)col["ColumnName"]);
                 if (prop != null)
                     mappings.Add((string)col["ColumnName"], prop);
             }

@@ -27,7 +27,7 @@ namespace MineTra.Genel
             try
             {
                 // gridi xml stringe çevirip database kaydeder
-                string str = "";
+                string layoutXml = "";
                 // The layout is written to memory first so it can be read back as one string for
                 // the Aciklama parameter.
                 MemoryStream stream = new MemoryStream();
@@ -37,7 +37,7 @@ namespace MineTra.Genel
                 stream.Position = 0;
                 using (var reader = new StreamReader(stream))
                 {
-                    str = reader.ReadToEnd();
+                    layoutXml = reader.ReadToEnd();
                 }
                 // Sorgu is shared with other callers, so parameters and command type are reset on
                 // every call.
@@ -49,7 +49,7 @@ namespace MineTra.Genel
                 Sorgu.Parameters.AddWithValue("@KayitYapanKullanici", KullaniciID);
                 Sorgu.Parameters.AddWithValue("@BelgeTuru", form);
                 Sorgu.Parameters.AddWithValue("@BelgeIsmi", gv.Name);
-                Sorgu.Parameters.AddWithValue("@Aciklama", str);
+                Sorgu.Parameters.AddWithValue("@Aciklama", layoutXml);
                 Sorgu.Parameters.AddWithValue("@Modul", modul);
                 // AddWithValue with null sends no value for @Belge, so the procedure must supply
                 // its own default.
@@ -73,13 +73,13 @@ namespace MineTra.Genel
             try
             {
                 // gridi xml stringe çevirip database kaydeder
-                string str = "";
+                string layoutXml = "";
                 MemoryStream stream = new MemoryStream();
                 ly.SaveLayoutToStream(stream);
                 stream.Position = 0;
                 using (var reader = new StreamReader(stream))
                 {
-                    str = reader.ReadToEnd();
+                    layoutXml = reader.ReadToEnd();
                 }
                 Sorgu.Parameters.Clear();
                 Sorgu.CommandText = "p_BelgeKaydet";
@@ -87,7 +87,7 @@ namespace MineTra.Genel
                 Sorgu.Parameters.AddWithValue("@KayitYapanKullanici", KullaniciID);
                 Sorgu.Parameters.AddWithValue("@BelgeTuru", form);
                 Sorgu.Parameters.AddWithValue("@BelgeIsmi", ly.Name);
-                Sorgu.Parameters.AddWithValue("@Aciklama", str);
+                Sorgu.Parameters.AddWithValue("@Aciklama", layoutXml);
                 Sorgu.Parameters.AddWithValue("@Modul", modul);
                 Sorgu.Parameters.AddWithValue("@Belge", null);
                 Sorgu.Parameters.AddWithValue("@ID", -3);
@@ -108,13 +108,13 @@ namespace MineTra.Genel
             try
             {
                 // gridi xml stringe çevirip database kaydeder
-                string str = "";
+                string layoutXml = "";
                 MemoryStream stream = new MemoryStream();
                 ly.SaveLayoutToStream(stream);
                 stream.Position = 0;
                 using (var reader = new StreamReader(stream))
                 {
-                    str = reader.ReadToEnd();
+                    layoutXml = reader.ReadToEnd();
                 }
                 Sorgu.Parameters.Clear();
                 Sorgu.CommandText = "p_BelgeKaydet";
@@ -122,7 +122,7 @@ namespace MineTra.Genel
                 Sorgu.Parameters.AddWithValue("@KayitYapanKullanici", KullaniciID);
                 Sorgu.Parameters.AddWithValue("@BelgeTuru", form);
                 Sorgu.Parameters.AddWithValue("@BelgeIsmi", ly.LayoutVersion);
-                Sorgu.Parameters.AddWithValue("@Aciklama", str);
+                Sorgu.Parameters.AddWithValue("@Aciklama", layoutXml);
                 Sorgu.Parameters.AddWithValue("@Modul", modul);
                 Sorgu.Parameters.AddWithValue("@Belge", null);
                 Sorgu.Parameters.AddWithValue("@ID", -3);
@@ -256,13 +256,13 @@ namespace MineTra.Genel
             try
             {
                 // gridi xml stringe çevirip database kaydeder
-                string str = "";
+                string layoutXml = "";
                 MemoryStream stream = new MemoryStream();
                 gv.SaveLayoutToStream(stream);
                 stream.Position = 0;
                 using (var reader = new StreamReader(stream))
                 {
-                    str = reader.ReadToEnd();
+                    layoutXml = reader.ReadToEnd();
                 }
                 Sorgu.Parameters.Clear();
                 Sorgu.CommandText = "p_BelgeKaydet";
@@ -270,7 +270,7 @@ namespace MineTra.Genel
                 Sorgu.Parameters.AddWithValue("@KayitYapanKullanici", KullaniciID);
                 Sorgu.Parameters.AddWithValue("@BelgeTuru", form);
                 Sorgu.Parameters.AddWithValue("@BelgeIsmi", gv.Name);
-                Sorgu.Parameters.AddWithValue("@Aciklama", str);
+                Sorgu.Parameters.AddWithValue("@Aciklama", layoutXml);
                 Sorgu.Parameters.AddWithValue("@Modul", modul);
                 Sorgu.Parameters.AddWithValue("@Belge", null);
                 Sorgu.Parameters.AddWithValue("@ID", -3);
@@ -408,13 +408,13 @@ namespace MineTra.Genel
             try
             {
                 // gridi xml stringe çevirip database kaydeder
-                string str = "";
+                string layoutXml = "";
                 MemoryStream stream = new MemoryStream();
                 rb.SaveLayoutToStream(stream);
                 stream.Position = 0;
                 using (var reader = new StreamReader(stream))
                 {
-                    str = reader.ReadToEnd();
+                    layoutXml = reader.ReadToEnd();
                 }
 
                 Sorgu.Parameters.Clear();
@@ -423,7 +423,7 @@ namespace MineTra.Genel
                 Sorgu.Parameters.AddWithValue("@KayitYapanKullanici", KullaniciID);
                 Sorgu.Parameters.AddWithValue("@BelgeTuru", form);
                 Sorgu.Parameters.AddWithValue("@BelgeIsmi", rb.Name);
-                Sorgu.Parameters.AddWithValue("@Aciklama", str);
+                Sorgu.Parameters.AddWithValue("@Aciklama", layoutXml);
                 Sorgu.Parameters.AddWithValue("@Modul", modul);
                 Sorgu.Parameters.AddWithValue("@Belge", null);
                 Sorgu.Parameters.AddWithValue("@ID", -3);

@@ -35,7 +35,7 @@ namespace MineTra.Genel
             
             // Names are all read first so the reader is closed before the form controls are
             // searched.
-            ArrayList List = new ArrayList();
+            ArrayList kontrolIsimleri = new ArrayList();
             Sorgu.Parameters.Clear();
             Sorgu.CommandType = CommandType.StoredProcedure;
             Sorgu.CommandText = "p_ZorunluAlanGetir";
@@ -44,10 +44,10 @@ namespace MineTra.Genel
             {
                 while (dr.Read())
                 {
-                    List.Add(Convert.ToString(dr["KontrolIsmi"]));
+                    kontrolIsimleri.Add(Convert.ToString(dr["KontrolIsmi"]));
                 }
             }
-            foreach (string item in List)
+            foreach (string item in kontrolIsimleri)
             {
                 // Searches child controls too; field names with no control on the form are
                 // skipped.
