@@ -149,7 +149,7 @@ namespace RenlaVia.Data.Services
         /// </summary>
         public async Task<int> CreateVirtualAsync(string name)
         {
-            var v = await _db.QuerySingleOrDefaultAsync(
+            var existing = await _db.QuerySingleOrDefaultAsync(
                     @"
             SELECT TOP(1) * 
             FROM [dbo].[RestaurantMasalar] 
@@ -157,7 +157,7 @@ namespace RenlaVia.Data.Services
                     new { MasaAdi = name }
                 );
 
-            if (v != null)
+            if (existing != null)
             {
                 throw new System.ArgumentException("Bu sanal masa zaten var!");
             }
