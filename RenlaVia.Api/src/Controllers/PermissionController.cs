@@ -1,5 +1,4 @@
 using RenlaVia.Data.Connections;
-using RenlaVia.Data.Models;
 using RenlaVia.Data.Services;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Http;
